@@ -1,0 +1,128 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+
+
+/// <summary>
+/// Arena picker: one cell per level, plus unlocking a level through ads.
+/// </summary>
+public class ArenaSelectionPanelHandler : MonoBehaviour,IUIPanelInterface
+{
+
+    public GameObject buyButton;
+    public GameObject playButton;
+
+
+    public GameObject bigLockedSprite;
+
+    public GameObject bigThumbSelectedButton;
+
+    public GameObject bigThumbOwnedButton;
+
+    public GameObject bigThumbVideoButton;
+
+    public GameObject cellPrefab;
+    public List<ArenaSelectionUICell> selectionUICells = new List<ArenaSelectionUICell>();
+
+    public ScrollRect scrollRect;
+
+
+
+
+    void Start()
+    {
+        populateCells();
+    }
+
+    public void panelEnabled()
+    {
+
+        Singleton<PermenentUIPanelHandler>.Instance.carStatsPanel.gameObject.SetActive(false);
+        Singleton<PermenentUIPanelHandler>.Instance.hud.backButton.SetActive(true);
+        Singleton<PermenentUIPanelHandler>.Instance.hud.removeAds.SetActive(false);
+
+        string nameForUnLocking = Singleton<GlobalGameManager>.Instance.levelFactory.isThereALevelThatCanBeBought();
+
+
+    }
+    
+    void populateCells()
+    {
+
+        for (int i = 0; i < Singleton<GlobalGameManager>.Instance.levelFactory.allLevelModelControllers.Count; i++)
+        {
+            GameObject go = Instantiate(cellPrefab, scrollRect.content.transform);
+            ArenaSelectionUICell arenaCell = go.GetComponent<ArenaSelectionUICell>();
+
+            // Cells use section 0 and indices 0 to count−1 of the level list.
+            arenaCell.levelKey = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelBySectionAndLevelNumber(0, i).getKey();
+            // The thumbnail texture is loaded by level key and keeps the prefab sprite's rect and
+            // pivot.
+            arenaCell.levelImage.sprite = Sprite.Create(Resources.Load("LevelThumbs/" + arenaCell.levelKey, typeof(Texture2D)) as Texture2D, arenaCell.levelImage.sprite.rect, arenaCell.levelImage.sprite.pivot);
+            arenaCell.DoAnimation(); 
+            selectionUICells.Add(arenaCell);
+        }
+      
+        resetAllButtonStates();
+
+    }
+
+    public void arenaPlayNowBtnClicked(string levelKey)
+    {
+
+        MainMenuUIHandler.instance.arenaSelectPressed = true;
+        Singleton<GlobalGameManager>.Instance.gameStateController.setSelectedLevel(levelKey);
+        MainMenuUIHandler.instance.loadGamePlay();
+    }
+
+    public void doubleVideoButtonPressed(string levelKey)
+    {
+        
+        // Either a rewarded video or an interstitial being ready lets the offer show, but only the
+        // rewarded video is played.
+        if (ConsoliAds.Instance.IsRewardedVideoAvailable(5) || ConsoliAds.Instance.IsInterstitialAvailable(1))
+        {
+            string levelName = Singleton<GlobalGameManager>.Instance.levelFactory.allLevelModelControllers[levelKey].getLevelName();
+
+            LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "Lucky Chance", "You will be shown ads to unlock \n'" + levelName + "'", -1, ShowAnimationType.none, (obj) =>
+            {
+
+                if (obj)
+                {
+                    ConsoliAds.Instance.ShowRewardedVideo(5);
+                    // The level unlocks as soon as the video is requested, not when it finishes.
+                    Singleton<GlobalGameManager>.Instance.levelFactory.unlockThisLevel(levelKey);
+                    Singleton<GlobalGameManager>.Instance.gameStateController.setSelectedLevel(levelKey);
+                    resetAllButtonStates();
+                }
+
+
+            }, 0, false);
+
+
+        }
+        else
+        {
+            LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "NETWORK ERROR", "No Ads Available \nCheck your network.", -1, ShowAnimationType.none, null, 0, false);
+            return;
+        }
+
+
+    }
+
+
+    void resetAllButtonStates()
+    {
+        if (selectionUICells.Count > 0)
+        {
+            foreach (var selectionUICell in selectionUICells)
+            {
+                selectionUICell.resetStatus();
+            }
+        }
+      
+    }
+
+
+}

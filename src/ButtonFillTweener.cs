@@ -1,0 +1,50 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+
+/// <summary>
+/// Loops an Image fill from 0 to 1 over 2.5 s, forever, each time the object is enabled.
+/// </summary>
+public class ButtonFillTweener : MonoBehaviour
+{
+
+    private Image image;
+
+    void Awake()
+    {
+        image = GetComponent<Image>();
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+
+    void OnEnable()
+    {
+        image.fillAmount = 0.0f;
+        // Every enable starts another infinite tween on this image without stopping the previous
+        // one.
+        Tween tween = DOTween.To(HandleDOGetter, HandleDOSetter, 1.0f, 2.5f).SetLoops(-1).SetEase(Ease.InOutSine).Play();
+    }
+
+    float HandleDOGetter()
+    {
+        return image.fillAmount;
+    }
+
+
+    void HandleDOSetter(float val)
+    {
+
+        image.fillAmount = val;
+    }
+}
