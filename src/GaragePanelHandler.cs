@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 
 /// <summary>
 /// Drives the garage screen with two modes, bikes and riders, chosen by isBikeToggled. Most

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 
 /// <summary>
 /// Status bar for coins, lives, nitro and XP level. It also holds the rewarded-ad flows, whose

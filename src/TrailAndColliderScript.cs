@@ -52,7 +52,7 @@ public class TrailAndColliderScript : MonoBehaviour {
 	/// <summary>
 	/// Passing true stops the trail and hides the container and its blocks.
 	/// </summary>
-	public void stopDrawingTrails(bool shouldDraw){
+	public void stopDrawingTrails(bool shouldDraw = false){
 		print ("null container found");
 
 		drawTrail =  !shouldDraw;
