@@ -46,9 +46,10 @@ public class HudPanelHandler : MonoBehaviour
 
     void Start ()
     {
-        // Subscribed in Start and never removed, so the handler stays attached after this object
+        // Subscribed in Start and never removed, so the handlers stay attached after this object
         // is destroyed.
         ConsoliAds.onRewardedVideoAdShownEvent += AddReward;
+        UnityEngine.SceneManagement.SceneManager.activeSceneChanged += SceneManager_ActiveSceneChanged;
     }
 
     public void refreshView()

@@ -77,7 +77,11 @@ public class MainMenuUIHandler : MonoBehaviour
 
 	void showPanel(PanelType panel)
 	{
-		panelObject(currentPanel).SetActive(false);
+		// The open panel isn't hidden and shown again, so its scripts' OnEnable runs once.
+		if (panel != currentPanel)
+		{
+			panelObject(currentPanel).SetActive(false);
+		}
 		currentPanel = panel;
 		GameObject shown = panelObject(panel);
 		shown.SetActive(true);

@@ -151,7 +151,7 @@ public class SectionPanelHandler : MonoBehaviour, IUIPanelInterface
 			if (sectionPopup.isOverRided)
 			{
 				GlobalGameManager.Instance.gameStateController.setSelectedLevel(sectionPopup.overRidedLevelModelController.getKey());
-				LanletraAnalyticsManager.reportGeneralEvent("T_AS_" + GlobalGameManager.Instance.levelFactory.getLevelControllerByKey((selectedSection.getLevelNumber()+1).ToString()));
+				LanletraAnalyticsManager.reportGeneralEvent("T_AS_" + (selectedSection.getLevelNumber()+1));
 	
 				OnPlayMissionClick();
 			}
@@ -163,7 +163,7 @@ public class SectionPanelHandler : MonoBehaviour, IUIPanelInterface
 				{
 					GlobalGameManager.Instance.gameStateController.setSelectedLevel(selectedSection.getKey());
 
-					LanletraAnalyticsManager.reportGeneralEvent("Tron_P_LevelSelected_" + GlobalGameManager.Instance.levelFactory.getLevelControllerByKey((selectedSection.getLevelNumber() + 1).ToString()));
+					LanletraAnalyticsManager.reportGeneralEvent("Tron_P_LevelSelected_" + (selectedSection.getLevelNumber() + 1));
 	
 					OnPlayMissionClick();
 				}
