@@ -22,13 +22,11 @@ public class CarStatePanelHandler : MonoBehaviour
     /// <summary>
     /// Every stat is scaled against a maximum of 100; the divisor is always index 0.
     /// </summary>
-    int[] maxNumbers = { 100, 100, 100, 100, 100 };
+    float[] maxNumbers = { 100, 100, 100, 100, 100 };
 
     public void populateDialsAndNumbers(CarModelController carModelController)
     {
         CarSpecs carSpecs = carModelController.getCarSpecsStruct();
-        // If the spec fields are integers, this division is integer division: 50/100 gives 0, and
-        // only 100 or more fills.
         powerSprite.DOFillAmount(carSpecs.power / maxNumbers[0], 0.2f);
         durabilitySprite.DOFillAmount(carSpecs.durabulity / maxNumbers[0], 0.2f);
         speedSprite.DOFillAmount(carSpecs.speed / maxNumbers[0], 0.2f);

@@ -359,7 +359,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
                 // The rider's key is passed to the car factory's AvailableThisCar.
                 Singleton<GlobalGameManager>.Instance.carFactory.AvailableThisCar(currentPlayerModel.playerModel.playerKey);
 
-                PriceTagPlayer.GetComponentInChildren<Text>().text = "BUY $" + currentPlayerModel.getPrice();
+                PriceTagPlayer.GetComponentInChildren<Text>(true).text = "BUY $" + currentPlayerModel.getPrice();
 
                 PriceTagPlayer.SetActive(true);
                 AvailableTagPlayer.SetActive(false);

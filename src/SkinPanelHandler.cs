@@ -295,7 +295,7 @@ public class SkinPanelHandler : MonoBehaviour
                 }
                 else
                 {
-                    PriceTag.GetComponentInChildren<Text>().text = "BUY $" + BikeSkins.getPrice(currentBikeSkinIndex);
+                    PriceTag.GetComponentInChildren<Text>(true).text = "BUY $" + BikeSkins.getPrice(currentBikeSkinIndex);
                     garagePanel.lockSprite.SetActive(true);
                     PriceTag.SetActive(true);
                 }
@@ -373,8 +373,6 @@ public class SkinPanelHandler : MonoBehaviour
             tween.Kill(false);
 
         tween = ScrollRectPlayer.DOHorizontalNormalizedPos((float)currentPlayerSkinIndex / (float)(allPlayerCells.Length - 1), 0.2f).SetEase(Ease.InOutSine);
-
-        garagePanel.setApproproateButton();
 
     }
 
@@ -756,7 +754,7 @@ public class SkinPanelHandler : MonoBehaviour
     public void UnlockThisPlayerSkin()
     {
         Singleton<GlobalGameManager>.Instance.gameStateController.buyThisSkin(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[currentPlayerSkinIndex].Key);
-        carButtonClicked(PlayerSkins.getSkinIndex(currentPlayerSkinIndex));
+        PlayerButtonClicked(PlayerSkins.getSkinIndex(currentPlayerSkinIndex));
         garagePanel.setApproproateButton();
     }
 
