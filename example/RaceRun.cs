@@ -41,7 +41,7 @@ public static class RaceRun
         Say("tutorial done, remembered: " + PlayerPrefs.HasKey("Tutorial"));
     }
 
-    static void Level(TelterelPlayerScript player)
+    public static void Level(TelterelPlayerScript player)
     {
         GameObject close = Singleton<GlobalGiftManager>.Instance.closeButton;
         Until(() => close.activeSelf, 3, "the level-start gift");
@@ -107,7 +107,7 @@ public static class RaceRun
     }
 
     // Closes a message panel with its OK button once it shows and has been read.
-    static void Ok(string panel, float seconds)
+    public static void Ok(string panel, float seconds)
     {
         GameObject shown = LanletraMessagingSystem.instance.transform.Find(panel).gameObject;
         Until(() => shown.activeSelf, seconds, "message " + panel);

@@ -176,9 +176,9 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 	/// </summary>
 	public void showLevelEndBanterPanel(bool isSuccess){
 
-        
-
-
+        // A race pays once: called again with the panel already shown, this does nothing.
+        if (gameSuccessPanel.activeSelf)
+            return;
         gameSuccessPanel.SetActive(true);
         RewardsPanelUIManager m = gameSuccessPanel.GetComponentInChildren<RewardsPanelUIManager>();
          // The XP level is read before and after UpdateScoresAndXP, so the rewards panel can
@@ -438,7 +438,7 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
     }
 
 	/// <summary>
-	/// The XP branch only moves the popup state forward; the banter panel is shown in both cases.
+	/// The XP branch only moves the popup state forward; the banter panel is shown (and pays) once in both cases.
 	/// </summary>
 	public void rateUsYesPressed(){
         Application.OpenURL("market://details?id=com.example.racinggame");
