@@ -41,6 +41,7 @@ public class GlobalGameManager : Singleton<GlobalGameManager>
 		playerFactory.Init();
 
 		analyticsScreenFlowReporting = new Stack<string>(4);
+		LanletraAnalyticsManager.init();
         // Tutorial mode depends only on the "Tutorial" key being present; its stored value is
         // never read.
         if (!getIfTutorialDone())

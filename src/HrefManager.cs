@@ -9,10 +9,9 @@ public class HrefManager : MonoBehaviour
     public List<HyperLinkDetails> hyperLinkDetails = new List<HyperLinkDetails>();
 
     /// <summary>
-    /// The listener is added in Start but removed in OnDisable, so after the object is re-enabled
-    /// clicks reach no handler.
+    /// The listener is added on every enable and removed on every disable.
     /// </summary>
-    void Start()
+    void OnEnable()
     {
         //Adding a link click callback/listener
         gameObject.GetComponent<TextPic>().onHrefClick.AddListener(OnHrefClick);

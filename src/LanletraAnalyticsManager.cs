@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using GameAnalyticsSDK;
 using Firebase.Analytics;
@@ -24,10 +25,16 @@ public static class LanletraAnalyticsManager
     #endregion
 
     /// <summary>
-    /// Stays false until set from elsewhere. While false, every reportGeneralEvent call is dropped,
-    /// not queued.
+    /// Set by init once Firebase's dependencies are available. While false, every reportGeneralEvent
+    /// call is dropped, not queued.
     /// </summary>
     public static bool isFirebaseReady = false;
+
+    public static void init()
+    {
+        GameAnalytics.Initialize();
+        Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => isFirebaseReady = task.Result == Firebase.DependencyStatus.Available, TaskContinuationOptions.ExecuteSynchronously);
+    }
 
 #region TimeSpentOnDifferentGameModes
     public static void reportTimeAsRobot(float time)

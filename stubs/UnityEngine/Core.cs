@@ -913,7 +913,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>One frame of dt seconds: start, updates, coroutines, invokes, tweens, late updates, destroys, scene load.</summary>
+        /// <summary>One frame of dt seconds: start, updates, coroutines, invokes, tweens, late updates, camera images, destroys, scene load.</summary>
         public static void Frame(float dt = 1f / 60f)
         {
             inFrame = true;
@@ -965,6 +965,15 @@ namespace UnityEngine
             }
             DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime);
             Pass("LateUpdate");
+            // Nothing is drawn, but each camera's image passes through the OnRenderImage of the scripts on its object.
+            foreach (MonoBehaviour behaviour in behaviours.ToArray())
+            {
+                if (behaviour.isOn && behaviour.started && !behaviour.destroyed && behaviour.GetComponent<Camera>())
+                {
+                    MethodInfo render = behaviour.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    Call(() => render?.Invoke(behaviour, new object[] { new RenderTexture(), new RenderTexture() }));
+                }
+            }
             inFrame = false;
             while (destroyQueue.Count > 0)
             {
