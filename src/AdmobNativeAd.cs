@@ -42,6 +42,7 @@ public class AdmobNativeAd : MonoBehaviour
 
     void OnDestroy()
     {
+        ConsoliAds.onConsoliAdsInitializationSuccess -= new Action( onConsoliAdsInitialization );
         Debug.Log("NativeAdTest was destroyed!");
     }
 

@@ -450,12 +450,15 @@ public class GameStateController
 
 	/// <summary>
 	/// The "unlockedLevels" value holds the won flag: "false" means unlocked but not won. Unlocking
-	/// an already won level resets it to "false".
+	/// a level already in the table keeps its mark.
 	/// </summary>
 	public void unlockThisLevel(string levelKey)
 	{
 		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["unlockedLevels"];
-		hashtable[levelKey] = "false";
+		if (!hashtable.ContainsKey(levelKey))
+		{
+			hashtable[levelKey] = "false";
+		}
 		saveGameState();
 	}
 

@@ -279,6 +279,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
         setAppropriateBikeThumbs();
         skinPanel.panelRefreshed();
         skinPanel.setAppropriateBikeThumbs();
+        skinPanel.setAppropriateBikeThumbsForPlayer();
         skinPanel.panelRefreshed();
     }
 

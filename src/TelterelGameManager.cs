@@ -221,6 +221,7 @@ public class TelterelGameManager : MonoBehaviour
                     // aim the arrow.
                     PlayerSpawnManager.instance.player.arrow.target = TelterelFlagManager.instance.currentFlag.transform;
                     player.GetComponent<Rigidbody>().isKinematic = false;
+                    player.GetComponent<BikeControl>().isGamePlaying = true;
                 });
             });
         }
@@ -279,7 +280,7 @@ public class TelterelGameManager : MonoBehaviour
             {
                 Singleton<SoundManager>.Instance.playSound(AudioClipName.PlayerCaughtFlag);
                 // Every AI switches to chasing once the player carries the flag. When an AI takes
-                // it instead, they all return to waypoints below.
+                // it instead, the others return to waypoints below.
                 TelterelAiManager.instance.setAllAiToState(AIState.ChasingPlayer);
 
                 
@@ -294,7 +295,7 @@ public class TelterelGameManager : MonoBehaviour
         else
         {
             Singleton<SoundManager>.Instance.playSound(AudioClipName.AICaughtFlag);
-            TelterelAiManager.instance.setAllAiToState(AIState.Waypoints);
+            TelterelAiManager.instance.setAllAiToState(AIState.Waypoints, false);
 
             TelterelAiVehicle aiVehicle = TelterelAiManager.instance.getVehicleWithFlag();
             // getVehicleWithFlag may return null. In that case the arrow keeps its previous

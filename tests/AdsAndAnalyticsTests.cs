@@ -30,6 +30,10 @@ public class AdsAndAnalyticsTests
         Assert.True(Engine.Find("AdSponsored").activeSelf);
         Assert.True(Engine.Find("AdCallToActionButton").activeSelf);
         Assert.Equal(new Color(1, 1, 1, 0.5f), Engine.Find("AdBackground").GetComponent<Image>().color);
+        // The configured Facebook ad is forwarded its GUI events each frame.
+        frames = ads.nativeAdGuiFrames;
+        Engine.Frame();
+        Assert.Equal(frames + 1, ads.nativeAdGuiFrames);
 
         // Closing the panel destroys the ad; with ads removed, reopening shows none.
         Program.Tap("HudBackButton");
@@ -37,6 +41,20 @@ public class AdsAndAnalyticsTests
         PlayerPrefs.SetInt("RemoveAds", 1);
         Program.Tap("MainMenuArenaButton");
         Assert.Empty(ads.configuredNativeAds);
+        Assert.Equal(shown + 1, ads.nativeAdShown);
+
+        // After a race and back, only the new main menu's ad handles the SDK's start.
+        PlayerPrefs.SetInt("RemoveAds", 0);
+        Program.Tap("HudBackButton");
+        Singleton<GlobalGameManager>.Instance.tutorialCompleted();
+        Program.Tap("MainMenuPlayButton");
+        Program.Tap("StartMissionButton");
+        Assert.True(Engine.RunUntil(() => PlayerSpawnManager.instance && PlayerSpawnManager.instance.player, 5));
+        Program.Tap("PauseButton");
+        shown = ads.nativeAdShown;
+        Program.Tap("PauseHomeButton");
+        Engine.Run(1);
+        Assert.Equal(AdNetworkName.AdmobNative, ads.configuredNativeAds[0]);
         Assert.Equal(shown + 1, ads.nativeAdShown);
         Assert.Empty(Engine.Errors);
     }

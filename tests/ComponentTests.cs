@@ -105,6 +105,9 @@ public class ComponentTests
         LookAtScript arrow = PlayerSpawnManager.instance.player.arrow;
         Near((arrow.target.position - arrow.transform.position).normalized, arrow.transform.forward);
         Canvas names = UnityEngine.Object.FindObjectOfType<TelterelAiVehicle>().canvas;
+        // A random spawn can put the rider at the camera, where there is no direction to face: its name is moved aside first.
+        names.transform.position = names.worldCamera.transform.position + new Vector3(10, 0, 10);
+        Engine.Frame();
         Near((names.transform.position - names.worldCamera.transform.position).normalized, names.transform.forward);
         Assert.Empty(Engine.Errors);
     }

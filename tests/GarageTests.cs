@@ -18,6 +18,8 @@ public class GarageTests
 
     static bool Active(string name) => Engine.Find(name).activeSelf;
 
+    static bool Locked(int riderSkin) => Engine.Find("RiderSkinCell" + riderSkin).transform.Find("Locked").gameObject.activeSelf;
+
     static float Dial(string name) => Engine.Find(name).GetComponent<Image>().fillAmount;
 
     static string LastStoreRequest => IAPPlugin.requests.Last();
@@ -66,14 +68,17 @@ public class GarageTests
         Assert.True(game.isSkinBought("Bike_0", "Skin_1"));
         Assert.Equal(1, game.getEquippedSkinIndex("Bike_0"));
 
-        // A bought rider skin is reselected in the rider list, which equips it.
+        // A bought rider skin is reselected in the rider list, which equips it; the free one stays owned.
         Program.Tap("RiderSkinsTabButton");
-        Program.Tap("RiderSkinCell2");
-        game.addToCoins(200);
+        Assert.True(!Locked(0) && Locked(1));
+        Program.Tap("RiderSkinCell1");
         Program.Tap("SkinBuyButton");
-        Assert.Equal(0, game.getCurrentCoins());
-        Assert.True(game.isSkinBought("Rider_0", "Skin_2"));
-        Assert.Equal(2, game.getEquippedSkinIndex("Rider_0"));
+        Assert.Equal(50, game.getCurrentCoins());
+        Assert.True(game.isSkinBought("Rider_0", "Skin_1"));
+        Assert.False(Locked(1));
+        Assert.Equal(1, game.getEquippedSkinIndex("Rider_0"));
+        Program.Tap("RiderSkinCell0");
+        Assert.Equal(0, game.getEquippedSkinIndex("Rider_0"));
         Assert.Equal(1, game.getEquippedSkinIndex("Bike_0"));
         Assert.Empty(Engine.Errors);
     }

@@ -82,6 +82,7 @@ public class RaceTests
         Assert.Equal(0, State.getCurrentNitro());
 
         Begin();
+        Assert.True(player.GetComponent<BikeControl>().isGamePlaying);
         Assert.Contains("Enemy Count : 2", Message("EdgeMessageCenter"));
         Assert.Single(Ais());
         Engine.Run(1.5f);
@@ -213,7 +214,8 @@ public class RaceTests
         Engine.Run(2.1f);
         Touch(Flags.currentFlag, ai);
         Assert.True(ai.isFlagCarrier);
-        Assert.All(Ais(), a => Assert.Equal(AIState.Waypoints, a.currentState));
+        Assert.Equal(AIState.ScoringGoal, ai.currentState);
+        Assert.Equal(AIState.Waypoints, other.currentState);
 
         Collider trail = TrailBlock(player);
         ai.transform.position = new Vector3(5, 0, 5);
@@ -276,6 +278,7 @@ public class RaceTests
         Assert.True(Engine.RunUntil(() => !ReferenceEquals(first, Game) && PlayerSpawnManager.instance.player, 3));
         Assert.Equal(1f, Time.timeScale);
         Begin();
+        Assert.True(PlayerSpawnManager.instance.player.GetComponent<BikeControl>().isGamePlaying);
         Program.Tap("PauseButton");
         Program.Tap("PauseHomeButton");
         Engine.Run(1);

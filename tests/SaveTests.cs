@@ -24,13 +24,18 @@ public class SaveTests
         state.setEquippedCar("Bike_1");
         state.setEquippedSkin("Bike_1", "Skin_2");
         state.buyThisSkin("Bike_1", "Skin_2");
-        state.unlockThisLevel("0_1");
+        // Won 0_0, won 0_1, then 0_0 won again: each win unlocks the next level.
         state.setIsLevelWon("0_0", "true");
+        state.unlockThisLevel("0_1");
+        state.setIsLevelWon("0_1", "true");
+        state.unlockThisLevel("0_2");
+        state.unlockThisLevel("0_1");
 
         Hashtable saved = ReadSave(folder);
         Assert.Equal("750", saved["gold"]);
         Assert.Equal("Bike_1", saved["equippedCar"]);
         Assert.True(((Hashtable)saved["isBought"]).ContainsKey("Bike_1"));
+        Assert.Equal("true", ((Hashtable)saved["unlockedLevels"])["0_1"]);
 
         Program.Start(folder);
         GlobalGameManager game = Singleton<GlobalGameManager>.Instance;
@@ -43,9 +48,11 @@ public class SaveTests
         Assert.Equal(true, ((Hashtable)bike["BoughtSkins"])["Skin_2"]);
         Assert.Equal(1500, game.carFactory.getCarModelControllerForKey("Bike_1").getPrice());
         Assert.True(game.carFactory.getCarModelControllerForKey("Bike_1").carModel.isCarBought);
-        Assert.True(game.levelFactory.getLevelControllerByKey("0_1").getIfUnlocked());
+        Assert.True(game.levelFactory.getLevelControllerByKey("0_1").getIfWon());
         Assert.True(game.levelFactory.getLevelControllerByKey("0_0").getIfWon());
         Assert.Equal("750", Engine.Find("HudCoins").GetComponent<UnityEngine.UI.Text>().text);
+        Program.Tap("MainMenuPlayButton");
+        Assert.True(Engine.Find("LevelCell2").transform.Find("Selected").gameObject.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
@@ -96,7 +103,5 @@ public class SaveTests
 
         state.setIsLevelWon("0_0", "false");
         Assert.Equal("true", ((Hashtable)ReadSave(folder)["unlockedLevels"])["0_0"]);
-        state.unlockThisLevel("0_0");
-        Assert.Equal("false", ((Hashtable)ReadSave(folder)["unlockedLevels"])["0_0"]);
     }
 }

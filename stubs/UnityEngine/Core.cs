@@ -913,7 +913,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>One frame of dt seconds: start, updates, coroutines, invokes, tweens, late updates, camera images, destroys, scene load.</summary>
+        /// <summary>One frame of dt seconds: start, updates, coroutines, invokes, tweens, late updates, camera images, GUI, destroys, scene load.</summary>
         public static void Frame(float dt = 1f / 60f)
         {
             inFrame = true;
@@ -974,6 +974,7 @@ namespace UnityEngine
                     Call(() => render?.Invoke(behaviour, new object[] { new RenderTexture(), new RenderTexture() }));
                 }
             }
+            Pass("OnGUI");
             inFrame = false;
             while (destroyQueue.Count > 0)
             {
