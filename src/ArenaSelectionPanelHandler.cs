@@ -79,9 +79,8 @@ public class ArenaSelectionPanelHandler : MonoBehaviour,IUIPanelInterface
     public void doubleVideoButtonPressed(string levelKey)
     {
         
-        // Either a rewarded video or an interstitial being ready lets the offer show, but only the
-        // rewarded video is played.
-        if (ConsoliAds.Instance.IsRewardedVideoAvailable(5) || ConsoliAds.Instance.IsInterstitialAvailable(1))
+        // The offer shows only when the rewarded video that pays for it is ready.
+        if (ConsoliAds.Instance.IsRewardedVideoAvailable(5))
         {
             string levelName = Singleton<GlobalGameManager>.Instance.levelFactory.allLevelModelControllers[levelKey].getLevelName();
 
@@ -90,11 +89,17 @@ public class ArenaSelectionPanelHandler : MonoBehaviour,IUIPanelInterface
 
                 if (obj)
                 {
+                    // The level unlocks once the video has been shown.
+                    System.Action unlock = null;
+                    unlock = () =>
+                    {
+                        ConsoliAds.onRewardedVideoAdShownEvent -= unlock;
+                        Singleton<GlobalGameManager>.Instance.levelFactory.unlockThisLevel(levelKey);
+                        Singleton<GlobalGameManager>.Instance.gameStateController.setSelectedLevel(levelKey);
+                        resetAllButtonStates();
+                    };
+                    ConsoliAds.onRewardedVideoAdShownEvent += unlock;
                     ConsoliAds.Instance.ShowRewardedVideo(5);
-                    // The level unlocks as soon as the video is requested, not when it finishes.
-                    Singleton<GlobalGameManager>.Instance.levelFactory.unlockThisLevel(levelKey);
-                    Singleton<GlobalGameManager>.Instance.gameStateController.setSelectedLevel(levelKey);
-                    resetAllButtonStates();
                 }
 
 

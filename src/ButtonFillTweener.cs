@@ -9,6 +9,7 @@ public class ButtonFillTweener : MonoBehaviour
 {
 
     private Image image;
+    private Tween tween;
 
     void Awake()
     {
@@ -31,9 +32,13 @@ public class ButtonFillTweener : MonoBehaviour
     void OnEnable()
     {
         image.fillAmount = 0.0f;
-        // Every enable starts another infinite tween on this image without stopping the previous
-        // one.
-        Tween tween = DOTween.To(HandleDOGetter, HandleDOSetter, 1.0f, 2.5f).SetLoops(-1).SetEase(Ease.InOutSine).Play();
+        // Every enable starts the infinite tween again; OnDisable kills it.
+        tween = DOTween.To(HandleDOGetter, HandleDOSetter, 1.0f, 2.5f).SetLoops(-1).SetEase(Ease.InOutSine).Play();
+    }
+
+    void OnDisable()
+    {
+        tween.Kill();
     }
 
     float HandleDOGetter()

@@ -117,7 +117,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
 	{
         currentBikeIndex = btnIndex;
 		setBikeStuffAccordingToBikeSelected();
-        LanletraAnalyticsManager.reportGeneralEvent("T_BS_"+btnIndex+1);
+        LanletraAnalyticsManager.reportGeneralEvent("T_BS_" + (btnIndex + 1));
     }
 
 	
@@ -258,7 +258,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
 
 	/// <summary>
 	/// Syncs the lock sprite and all thumbnails after a selection or purchase. The lock sprite is
-	/// only touched once both a bike and a rider model are known.
+	/// only touched once both a bike and a rider model are known, and shows while either is not owned.
 	/// </summary>
 	public void setApproproateButton()
 	{
@@ -266,7 +266,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
 		SelectGImage.SetActive(true);
 		if (currentBikeModel != null && currentPlayerModel != null)
 		{
-            if (currentBikeModel.getIfBought())
+            if (currentBikeModel.getIfBought() && currentPlayerModel.getIfBought())
             {
                 lockSprite.SetActive(false);
             }
@@ -322,7 +322,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
     {
         currentPlayerIndex = btnIndex;
         setPlayerStuffAccordingToPlayerSelected();
-        LanletraAnalyticsManager.reportGeneralEvent("T_PS_" + btnIndex + 1);
+        LanletraAnalyticsManager.reportGeneralEvent("T_PS_" + (btnIndex + 1));
     }
 
     /// <summary>
@@ -523,23 +523,28 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
     }
 
 	/// <summary>
-	/// The panel opens when either rewarded video 5 or interstitial 1 is available. If the user
-	/// confirms, the bike is unlocked right after the show call, without waiting for an ad
-	/// callback.
+	/// The panel opens when rewarded video 5 is available. If the user confirms, the bike is
+	/// unlocked once the video has been shown.
 	/// </summary>
 	public void doubleVideoButtonPressed()
 	{
-        if (ConsoliAds.Instance.IsRewardedVideoAvailable(5) || ConsoliAds.Instance.IsInterstitialAvailable(1))
+        if (ConsoliAds.Instance.IsRewardedVideoAvailable(5))
         {
             LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross"
                                                 , onYesoOrNo: (bool obj) => {
                                                     if (obj)
                                                     {
+                                                        System.Action unlock = null;
+                                                        unlock = () =>
+                                                        {
+                                                            ConsoliAds.onRewardedVideoAdShownEvent -= unlock;
+                                                            currentBikeModel.buyThisCar();
+                                                            setApproproateButton();
+                                                            setAppropriateBikeThumbs();
+                                                            setApproproateSideButton();
+                                                        };
+                                                        ConsoliAds.onRewardedVideoAdShownEvent += unlock;
                                                         ConsoliAds.Instance.ShowRewardedVideo(5);
-                                                        currentBikeModel.buyThisCar();
-                                                        setApproproateButton();
-                                                        setAppropriateBikeThumbs();
-                                                        setApproproateSideButton();
                                                     }
                                                 },
                                                 title: "Lucky Chance",
@@ -596,8 +601,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
             {
                 Singleton<GlobalGameManager>.Instance.gameStateController.addToCoins(-currentBikeModel.getPrice());
                 UnlockThisBike();
-                // The analytics event is built from the rider index, not the bike index.
-                LanletraAnalyticsManager.reportGeneralEvent("T_BU_" + currentPlayerModel.getPlayerIndex() + 1);
+                LanletraAnalyticsManager.reportGeneralEvent("T_BU_" + (currentBikeModel.getCarIndex() + 1));
             }
             else
             {
@@ -687,7 +691,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
         {
             Singleton<GlobalGameManager>.Instance.gameStateController.addToCoins(-currentPlayerModel.getPrice());
             UnlockThisPlayer();
-            LanletraAnalyticsManager.reportGeneralEvent("T_PU_" + currentPlayerModel.getPlayerIndex() + 1);
+            LanletraAnalyticsManager.reportGeneralEvent("T_PU_" + (currentPlayerModel.getPlayerIndex() + 1));
         }
         else
         {

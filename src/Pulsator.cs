@@ -11,6 +11,10 @@ public class Pulsator : MonoBehaviour {
         myTween.SetLoops(-1, LoopType.Yoyo);
         myTween.SetEase(Ease.InOutSine);
     }
+	// The endless tween stops with the object; the next enable starts a new one.
+	void OnDisable () {
+		stopPulsing ();
+	}
 	void Start () {
 	}
     void Update () {

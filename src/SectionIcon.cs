@@ -62,7 +62,7 @@ public class SectionIcon : MonoBehaviour
         float sectionTimeDelay = float.Parse(controller.getSectionNumber()) / 3;
         // The loaded texture must cover the current sprite's rect, which is reused for the new
         // sprite.
-        mainThumb.sprite = Sprite.Create(Instantiate(Resources.Load("SectionSprites/criminal_" + controller.getKey(), typeof(Texture2D))) as Texture2D, mainThumb.sprite.rect, mainThumb.sprite.pivot);
+        mainThumb.sprite = Sprite.Create(Resources.Load("SectionSprites/criminal_" + controller.getKey(), typeof(Texture2D)) as Texture2D, mainThumb.sprite.rect, mainThumb.sprite.pivot);
         // Even sections start 2000 above their slot, odd ones 2000 below. Here the number must be
         // an integer.
         int tempMultipler = int.Parse(controller.getSectionNumber()) % 2 == 0 ? -1 : 1;
@@ -156,5 +156,7 @@ public class SectionIcon : MonoBehaviour
             // Executed at the beginning of the sequence.
             return;
         });
+        // A selected icon grows back from its 0.7 scale.
+        rt.DOScale(Vector3.one, 0.5f).SetEase(Ease.InOutSine).SetDelay(sectionTimeDelay);
     }
 }

@@ -7,7 +7,10 @@ public class SettingHandler : MonoBehaviour
 
     void Start()
     {
-        // Passes the saved levels through the change handlers so they are reapplied.
+        // Puts the sliders at the saved levels and passes those through the change handlers so
+        // they are reapplied.
+        SoundSlider.value = Singleton<SoundManager>.Instance.Getsound();
+        SfxSlider.value = Singleton<SoundManager>.Instance.GetSFx();
         OnSoundChange(Singleton<SoundManager>.Instance.Getsound());
 
         OnSfxChange(Singleton<SoundManager>.Instance.GetSFx());

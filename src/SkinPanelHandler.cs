@@ -559,18 +559,24 @@ public class SkinPanelHandler : MonoBehaviour
     public void doubleVideoButtonPressed()
     {
 
-        // The offer is shown when either a rewarded video or an interstitial is ready.
-        if (ConsoliAds.Instance.IsRewardedVideoAvailable(5) || ConsoliAds.Instance.IsInterstitialAvailable(1))
+        // The offer is shown when a rewarded video is ready; the bike is unlocked once it has been shown.
+        if (ConsoliAds.Instance.IsRewardedVideoAvailable(5))
         {
             LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "Lucky Chance", "You will be shown ads to unlock \n'" + currentBikeModel.carModel.carName + "'", -1, ShowAnimationType.none, (isClr) =>
             {
                 if (isClr)
                 {
+                    System.Action unlock = null;
+                    unlock = () =>
+                    {
+                        ConsoliAds.onRewardedVideoAdShownEvent -= unlock;
+                        currentBikeModel.buyThisCar();
+                        garagePanel.setApproproateButton();
+                        setAppropriateBikeThumbs();
+                        setApproproateSideButton();
+                    };
+                    ConsoliAds.onRewardedVideoAdShownEvent += unlock;
                     ConsoliAds.Instance.ShowRewardedVideo(5);
-                    currentBikeModel.buyThisCar();
-                    garagePanel.setApproproateButton();
-                    setAppropriateBikeThumbs();
-                    setApproproateSideButton();
                 }
 
             });

@@ -65,6 +65,7 @@ public class SmallLevelCellUI : MonoBehaviour
         {
             // A locked level offers the unlock purchase and gray button, and cannot be started.
             sectionPopup.UnlockButton.SetActive(true);
+            sectionPopup.StartMissionText.text = "PLAY MISSION";
             sectionPopup.SelectedLevelCell.CurrentSelected.SetActive(true);
             sectionPopup.StartMissionImage.sprite = sectionPopup.GraySprite;
             sectionPopup.isValidSelected = false;

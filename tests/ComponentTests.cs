@@ -32,6 +32,18 @@ public class ComponentTests
         Engine.Run(0.5f);
         Assert.NotEqual(scale, arena.localScale);
 
+        // While the menu is hidden its pulse and fill stop; they start again when it comes back.
+        Program.Tap("MainMenuPlayButton");
+        scale = arena.localScale;
+        fillBefore = fill.fillAmount;
+        Engine.Run(0.5f);
+        Assert.Equal(scale, arena.localScale);
+        Assert.Equal(fillBefore, fill.fillAmount);
+        Program.Tap("HudBackButton");
+        Engine.Run(0.5f);
+        Assert.NotEqual(scale, arena.localScale);
+        Assert.NotEqual(0, fill.fillAmount);
+
         // Garage cells grow in over a second each time the garage opens and are rewound when it closes.
         Program.Tap("MainMenuGarageButton");
         Transform cell = Engine.Find("BikeCell1").transform;

@@ -52,6 +52,16 @@ public class GarageTests
         Assert.Equal(0, game.getCurrentCoins());
         Assert.True(game.isPlayerBought("Rider_1"));
         Assert.Equal("Rider_1", game.getEquippedPlayerKey());
+
+        // By ad: the bike is bought when the video has been shown; once it is used up there is no offer.
+        Program.Tap("GarageRightButton");
+        Program.Tap("GarageDoubleVideoButton");
+        Object.FindObjectsOfType<Button>().First(b => b.name == "OK").onClick.Invoke();
+        Assert.False(game.isCarBought("Bike_2"));
+        Engine.Frame();
+        Assert.True(game.isCarBought("Bike_2"));
+        Program.Tap("GarageDoubleVideoButton");
+        Assert.Equal("NETWORK ERROR", Engine.Find("Title").GetComponent<Text>().text);
         Assert.Empty(Engine.Errors);
     }
 

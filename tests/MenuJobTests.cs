@@ -166,9 +166,17 @@ public class MenuJobTests
         Assert.False(Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey("0_1").getIfUnlocked());
         Press(cells[1].videoUnlockBtn);
         Assert.Equal("Lucky Chance", Text("Title"));
-        Program.Tap("OK");
+        // The level unlocks when the video has been shown (the ad's event, a frame later).
+        Object.FindObjectsOfType<Button>().First(b => b.name == "OK").onClick.Invoke();
+        Assert.False(Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey("0_1").getIfUnlocked());
+        Engine.Frame();
         Assert.True(Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey("0_1").getIfUnlocked());
         Assert.True(cells[1].playNowBtn.activeSelf && !cells[1].videoUnlockBtn.activeSelf);
+        // The video is used up: with only an interstitial ready there is no offer.
+        Press(cells[2].videoUnlockBtn);
+        Assert.Equal("NETWORK ERROR", Text("Title"));
+        Program.Tap("OK");
+        Assert.False(Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey("0_2").getIfUnlocked());
         Press(cells[1].playNowBtn);
         Assert.Equal("0_1", State.getCurrentlySelectedLevel());
         Assert.True(Active("TutorialPanel"));
