@@ -178,12 +178,11 @@ public class GameStateController
 	}
 
 	/// <summary>
-	/// Indexes with the level itself, so XP above the last threshold gives an index equal to the
-	/// list length and throws.
+	/// Indexes with the level itself; past the last threshold (the top level) it stays at the last one.
 	/// </summary>
 	public int getXPLevelMax()
 	{
-		return xpModel.xpLevel[getCurrentXPLevel()];
+		return xpModel.xpLevel[Mathf.Min(getCurrentXPLevel(), xpModel.xpLevel.Count - 1)];
 	}
 
 	public string getCurrentlySelectedLevel()

@@ -46,10 +46,15 @@ public class HudPanelHandler : MonoBehaviour
 
     void Start ()
     {
-        // Subscribed in Start and never removed, so the handlers stay attached after this object
-        // is destroyed.
+        // Subscribed in Start and removed in OnDestroy.
         ConsoliAds.onRewardedVideoAdShownEvent += AddReward;
         UnityEngine.SceneManagement.SceneManager.activeSceneChanged += SceneManager_ActiveSceneChanged;
+    }
+
+    void OnDestroy()
+    {
+        ConsoliAds.onRewardedVideoAdShownEvent -= AddReward;
+        UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= SceneManager_ActiveSceneChanged;
     }
 
     public void refreshView()

@@ -10,9 +10,10 @@ public class LookAtTwoDUI : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		// This measures the angle between two position vectors taken from the world origin, not
-		// the direction from the player to the target.
-		float angle = Vector3.Angle (player.transform.position, toLookAt.transform.position);
+		// The signed angle on the ground of the direction from the player to the target, with
+		// world forward at 0 and a target on the left positive, as the z turn of the indicator.
+		Vector3 direction = toLookAt.transform.position - player.transform.position;
+		float angle = Mathf.Atan2 (-direction.x, direction.z) * Mathf.Rad2Deg;
 		
 		Quaternion temp = transform.rotation;
 		temp.eulerAngles = new Vector3 (0, 0, angle);

@@ -100,6 +100,8 @@ public class TelterelAiManager : MonoBehaviour
 			foreach (TelterelAiVehicle ai in allSpawnedVehicles) {
 				if ((bool)ai)
 				{
+					// Stops the rider's death sequence and state loop; resetAi starts the loop again.
+					ai.StopAllCoroutines();
 					StartCoroutine(ai.resetAi());
 					ai.gameObject.SetActive(true);
 				}

@@ -322,6 +322,11 @@ public class TelterelAiVehicle : MonoBehaviour
                 break;
 
         }
+        // Tutorial riders keep half speed in every state.
+        if (Singleton<GlobalGameManager>.Instance.isTutorialLevel)
+        {
+            navMeshAgent.speed *= 0.5f;
+        }
     }
 
     /// <summary>

@@ -23,6 +23,12 @@ public class TelterelArenaManager : MonoBehaviour
 
 	}
 
+	// The arena's navmesh goes with it, so a reloaded arena doesn't overlap the old one.
+	void OnDestroy()
+	{
+		m_NavMeshInstance.Remove();
+	}
+
 	/// <summary>
 	/// Assets are loaded by the pattern TNW/&lt;key&gt;/&lt;type&gt;_&lt;key&gt;. If one is
 	/// missing, Instantiate gets null and the load fails.
@@ -36,7 +42,7 @@ public class TelterelArenaManager : MonoBehaviour
 
 		// The navmesh is placed to match the arena's transform, so agents walk on the spawned
 		// geometry.
-		NavMesh.AddNavMeshData(navData, arena.transform.position, arena.transform.rotation);
+		m_NavMeshInstance = NavMesh.AddNavMeshData(navData, arena.transform.position, arena.transform.rotation);
 
 		RenderSettings.skybox = skyMaterial;
 	}

@@ -118,9 +118,8 @@ public class TelterelGameManager : MonoBehaviour
         else
         {
             maxScore = levelModelController.getMaxScore();
-            // This adds to the current count rather than assigning it. It only equals the level's
-            // AI number when the field is still 0 from Awake or its default.
-            minNumberOfEnemies += levelModelController.getAiNumber();
+            // Assigned, so the tutorial's single rider is not added to the level's AI number.
+            minNumberOfEnemies = levelModelController.getAiNumber();
             var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
             LanletraAnalyticsManager.reportGeneralEvent("T_LS_B_" + (int.Parse(temp.getSectionNumber()) + 1) + "_L_" + (temp.getLevelNumber() + 1));
 

@@ -174,7 +174,8 @@ public class ComponentTests
         Pulsator pulsator = Build.Add<Pulsator>("Pulsator");
         GameObject lifetime = Build.Add<DestroyAfterLifeTime>("Effect").gameObject;
         Engine.Run(1);
-        Near(90, pointer.transform.eulerAngles.z);
+        // The flag lies left of the player and ahead: atan(5 / 2) from forward.
+        Near(68.2f, pointer.transform.eulerAngles.z);
         Near(1.2f, pulsator.transform.localScale.x);
         Engine.Run(0.9f);
         Near(180, spinner.transform.eulerAngles.z);

@@ -45,6 +45,9 @@ public class MenuJobTests
         Program.Tap("HudSettingsButton");
         Assert.True(Active("SettingPanel"));
         Assert.Equal(520, State.getCurrentCoins());
+        // Past the last threshold (the top level) the bar keeps the last one as its max.
+        State.addToCurrentXP(1000000);
+        Assert.Equal("12", Text("HudXpLevel"));
         Assert.Empty(Engine.Errors);
     }
 

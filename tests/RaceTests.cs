@@ -232,6 +232,14 @@ public class RaceTests
         Assert.Equal(1, Game.aiScore);
         Assert.True(ai.gameObject.activeSelf);
         Assert.Equal(AIState.Waypoints, ai.currentState);
+
+        // A reset within the six seconds of a death keeps the revived rider.
+        Hit(ai, trail);
+        Engine.Run(1);
+        Touch(Flags.currentFlag, player);
+        Touch(player.gameObject, Engine.Find("arena_1(Clone)").transform.Find("DeathZone").GetComponent<Collider>());
+        Engine.Run(6);
+        Assert.True(ai.gameObject.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
@@ -246,6 +254,8 @@ public class RaceTests
         RaceRun.Ok("EdgeMessageCenter", 2);
         RaceRun.Ok("EdgeMessageCenterGoal", 4);
         Assert.Single(Ais());
+        Engine.Run(2);
+        Assert.Equal(5, Ais()[0].GetComponent<NavMeshAgent>().speed);
         Touch(TelterelGoalManager.instance.currentGoal, player);
         GameObject lives = Game.livesTransform.GetComponentInChildren<DG.Tweening.DOTweenAnimation>(true).gameObject;
         Assert.True(Engine.RunUntil(() => lives.activeSelf, 8));
@@ -256,6 +266,7 @@ public class RaceTests
         Assert.False(Global.isTutorialLevel);
         Assert.False(lives.activeSelf);
         Assert.Equal(2, Game.maxScore);
+        Assert.Equal(2, Game.minNumberOfEnemies);
         Assert.True(Engine.RunUntil(() => Singleton<GlobalGiftManager>.Instance.closeButton.activeSelf, 3));
         Assert.Empty(Engine.Errors);
     }
@@ -277,6 +288,7 @@ public class RaceTests
         Program.Tap("PauseRestartButton");
         Assert.True(Engine.RunUntil(() => !ReferenceEquals(first, Game) && PlayerSpawnManager.instance.player, 3));
         Assert.Equal(1f, Time.timeScale);
+        Assert.Single(NavMesh.data);
         Begin();
         Assert.True(PlayerSpawnManager.instance.player.GetComponent<BikeControl>().isGamePlaying);
         Program.Tap("PauseButton");

@@ -1,5 +1,5 @@
 // Stand-in for Unity's navigation: no path finding; the agent keeps the values the scripts set
-// (SWS.navMove gives it its waypoints), and NavMesh accepts the baked data.
+// (SWS.navMove gives it its waypoints), and NavMesh keeps the baked data added until it is removed.
 namespace UnityEngine.AI
 {
     public sealed class NavMeshAgent : Behaviour
@@ -18,8 +18,14 @@ namespace UnityEngine.AI
 
     public static class NavMesh
     {
-        public static NavMeshDataInstance AddNavMeshData(NavMeshData navMeshData, Vector3 position, Quaternion rotation) =>
-            new NavMeshDataInstance();
+        /// <summary>The baked data added and not yet removed (the engine's reset clears it).</summary>
+        public static readonly System.Collections.Generic.List<NavMeshData> data = new System.Collections.Generic.List<NavMeshData>();
+
+        public static NavMeshDataInstance AddNavMeshData(NavMeshData navMeshData, Vector3 position, Quaternion rotation)
+        {
+            data.Add(navMeshData);
+            return new NavMeshDataInstance { navMeshData = navMeshData };
+        }
     }
 
     public sealed class NavMeshData : Object
@@ -28,5 +34,8 @@ namespace UnityEngine.AI
 
     public struct NavMeshDataInstance
     {
+        internal NavMeshData navMeshData;
+
+        public void Remove() => NavMesh.data.Remove(navMeshData);
     }
 }

@@ -844,6 +844,7 @@ namespace UnityEngine
             pendingScene = null;
             activeScene = default(Scene);
             SceneManager.Clear();
+            AI.NavMesh.data.Clear();
             Time.timeScale = 1f;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;

@@ -235,6 +235,8 @@ namespace UnityEngine
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+        public static int Min(int a, int b) => Math.Min(a, b);
+        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 
         /// <summary>Halves go to the even number, as in Unity.</summary>
         public static float Round(float f) => MathF.Round(f);
