@@ -559,7 +559,8 @@ public class SkinPanelHandler : MonoBehaviour
     public void doubleVideoButtonPressed()
     {
 
-        // The offer is shown when a rewarded video is ready; the bike is unlocked once it has been shown.
+        // The offer is shown when a rewarded video is ready; the bike is unlocked once it has been
+        // shown.
         if (ConsoliAds.Instance.IsRewardedVideoAvailable(5))
         {
             LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "Lucky Chance", "You will be shown ads to unlock \n'" + currentBikeModel.carModel.carName + "'", -1, ShowAnimationType.none, (isClr) =>
