@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J19 native ads and J20 analytics, then the rules they rest on.</summary>
+/// <summary>Native ads and analytics, then the rules they rest on.</summary>
 public class AdsAndAnalyticsTests
 {
     [Fact]

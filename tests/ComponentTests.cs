@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
-/// <summary>J21: the small components on the stand-ins, in the scenes that hold them or built as a scene would.</summary>
+/// <summary>The small components on the stand-ins, in the scenes that hold them or built as a scene would.</summary>
 public class ComponentTests
 {
     static void Near(float expected, float actual) => Assert.InRange(actual, expected - 0.01f, expected + 0.01f);

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J7 (garage: bikes and riders, stats dials) and J8 (garage: skins), opened from the main menu.</summary>
+/// <summary>The garage: bikes and riders, stats dials and skins, opened from the main menu.</summary>
 public class GarageTests
 {
     static GameStateController OpenGarage()

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J3-J6, J9-J12: the main-menu jobs driven from "MainMenu", and the rules they rest on.</summary>
+/// <summary>The main-menu jobs driven from "MainMenu", and the rules they rest on.</summary>
 public class MenuJobTests
 {
     static GameStateController State => Singleton<GlobalGameManager>.Instance.gameStateController;
@@ -25,7 +25,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J3_HudShowsTheSavedStateAndItsButtonsWork()
+    public void HudShowsTheSavedStateAndItsButtonsWork()
     {
         string folder = Program.Start();
         State.addToCurrentXP(150);
@@ -52,7 +52,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J4_RewardedAdsPayAfterTheyAreShownInTheMenuAndInTheRace()
+    public void RewardedAdsPayAfterTheyAreShownInTheMenuAndInTheRace()
     {
         Program.Start();
         Program.Tap("AddCoinsButton");
@@ -101,7 +101,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J5_StartMissionSavesTheSelectedLevelAndOpensTheTutorialVideo()
+    public void StartMissionSavesTheSelectedLevelAndOpensTheTutorialVideo()
     {
         Program.Start();
         Program.Tap("MainMenuPlayButton");
@@ -154,7 +154,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J6_ArenaCellsPlayUnlockedLevelsAndUnlockLockedOnesByAd()
+    public void ArenaCellsPlayUnlockedLevelsAndUnlockLockedOnesByAd()
     {
         Program.Start();
         Program.Tap("MainMenuArenaButton");
@@ -187,7 +187,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J9_ShopProductsGoToTheStoreAndDoubleOrNothingStartsAGift()
+    public void ShopProductsGoToTheStoreAndDoubleOrNothingStartsAGift()
     {
         Program.Start();
         Program.Tap("MainMenuShopButton");
@@ -205,7 +205,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J10_ClaimedGiftGivesItsRewardByIndexAndCallsBackOnce()
+    public void ClaimedGiftGivesItsRewardByIndexAndCallsBackOnce()
     {
         Program.Start();
         List<bool> results = new List<bool>();
@@ -239,7 +239,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J11_SettingsAreKeptAndTheSourcesFollow()
+    public void SettingsAreKeptAndTheSourcesFollow()
     {
         string folder = Program.Start();
         Program.Tap("MainMenuSettingsButton");
@@ -258,7 +258,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J12_TutorialVideoPlaysBothClipsAndSkipLoadsTheRace()
+    public void TutorialVideoPlaysBothClipsAndSkipLoadsTheRace()
     {
         Program.Start();
         Program.Tap("MainMenuPlayButton");

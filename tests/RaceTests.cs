@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J13-J18: the race on the example's data (level 0_0: 2 AI riders, 2 goals to win, 100 coins and 60 XP), driven by
+/// The race on the example's data (level 0_0: 2 AI riders, 2 goals to win, 100 coins and 60 XP), driven by
 /// frames, taps and the triggers and collisions the physics would send.
 /// </summary>
 public class RaceTests
@@ -72,7 +72,7 @@ public class RaceTests
     static string LastSound() => Singleton<SoundManager>.Instance.sfxSource.lastPlayedClip.name;
 
     [Fact]
-    public void J13_PlayerAndAiCaptureAndScoreTheFlagUntilTheFirstToTheLevelsScoreWins()
+    public void PlayerAndAiCaptureAndScoreTheFlagUntilTheFirstToTheLevelsScoreWins()
     {
         TelterelPlayerScript player = Race();
         Assert.StartsWith("Bike_0", player.name);
@@ -111,7 +111,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void J14_WinPaysOnceUnlocksTheNextLevelAndHomeOpensTheGarage()
+    public void WinPaysOnceUnlocksTheNextLevelAndHomeOpensTheGarage()
     {
         TelterelPlayerScript player = Race();
         LevelModelController level = Game.levelModelController;
@@ -139,7 +139,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void J15_DeathsCostLivesRespawnInvulnerableThenOfferLivesOrEndTheRace()
+    public void DeathsCostLivesRespawnInvulnerableThenOfferLivesOrEndTheRace()
     {
         TelterelPlayerScript player = Race();
         Begin();
@@ -190,7 +190,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void J16_AiFollowsWaypointsChasesTheCarrierDiesOnTrailsAndIsResetAfterAGoal()
+    public void AiFollowsWaypointsChasesTheCarrierDiesOnTrailsAndIsResetAfterAGoal()
     {
         TelterelPlayerScript player = Race();
         Begin();
@@ -244,7 +244,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void J17_FirstRaceRunsTheGuidedTutorialThenTheLevel()
+    public void FirstRaceRunsTheGuidedTutorialThenTheLevel()
     {
         TelterelPlayerScript player = Race(tutorial: true);
         Assert.True(Global.isTutorialLevel);
@@ -272,7 +272,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void J18_PauseFreezesTimeAndResumeRestartHomeDoWhatTheySay()
+    public void PauseFreezesTimeAndResumeRestartHomeDoWhatTheySay()
     {
         Race();
         Begin();

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J2: progress is kept on disk and read back; the rules of GameStateController it rests on.</summary>
+/// <summary>Progress is kept on disk and read back; the rules of GameStateController it rests on.</summary>
 public class SaveTests
 {
     static Hashtable ReadSave(string folder)

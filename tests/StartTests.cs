@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J1: the start loads the save and the bundled data; a tap opens the main menu.</summary>
+/// <summary>The start loads the save and the bundled data; a tap opens the main menu.</summary>
 public class StartTests
 {
     [Fact]
