@@ -18,8 +18,8 @@ public class CarModelController  {
 		string key = carModel.carKey;
 		// The index is the text after the first underscore: "car_3" gives 3. Without an underscore
 		// the whole key is parsed, and non-numeric text throws.
-		int indexOfUs = key.IndexOf('_');
-		return int.Parse(key.Substring(indexOfUs+1));
+		int underscoreIndex = key.IndexOf('_');
+		return int.Parse(key.Substring(underscoreIndex+1));
 	}
 
     public string getRiderKey()

@@ -44,9 +44,9 @@ public class GameStateController
 	/// </summary>
 	public void addToCoins(int addition)
 	{
-		int num = int.Parse((string)stateModel.gameStateTable["gold"]);
-		num += addition;
-		stateModel.gameStateTable["gold"] = num.ToString();
+		int coins = int.Parse((string)stateModel.gameStateTable["gold"]);
+		coins += addition;
+		stateModel.gameStateTable["gold"] = coins.ToString();
 		saveGameState();
         // Refresh only after saving so the HUD reads the persisted value.
         Singleton<PermenentUIPanelHandler>.Instance.hud.refreshView();
@@ -62,13 +62,13 @@ public class GameStateController
 	/// </summary>
 	public void addToNitro(int nitroToAdd)
 	{
-		int num = getCurrentNitro();
-		num += nitroToAdd;
-		if (num < 0)
+		int nitro = getCurrentNitro();
+		nitro += nitroToAdd;
+		if (nitro < 0)
 		{
-			num = 0;
+			nitro = 0;
 		}
-		stateModel.gameStateTable["fuel"] = num.ToString();
+		stateModel.gameStateTable["fuel"] = nitro.ToString();
 		saveGameState();
         Singleton<PermenentUIPanelHandler>.Instance.hud.refreshView();
     }
@@ -80,13 +80,13 @@ public class GameStateController
 
 	public void addToCurrentLives(int livesToAdd)
 	{
-		int num = getCurrentLives();
-		num += livesToAdd;
-		if (num < 0)
+		int lives = getCurrentLives();
+		lives += livesToAdd;
+		if (lives < 0)
 		{
-			num = 0;
+			lives = 0;
 		}
-		stateModel.gameStateTable["lives"] = num.ToString();
+		stateModel.gameStateTable["lives"] = lives.ToString();
 		saveGameState();
         Singleton<PermenentUIPanelHandler>.Instance.hud.refreshView();
     }
@@ -106,13 +106,13 @@ public class GameStateController
 
 	public void addToCurrentXP(int XpToAdd)
 	{
-		int num = getCurrentXP();
-		num += XpToAdd;
-		if (num < 0)
+		int xp = getCurrentXP();
+		xp += XpToAdd;
+		if (xp < 0)
 		{
-			num = 0;
+			xp = 0;
 		}
-		stateModel.gameStateTable["xp"] = num.ToString();
+		stateModel.gameStateTable["xp"] = xp.ToString();
 		saveGameState();
         Singleton<PermenentUIPanelHandler>.Instance.hud.refreshView();
         Debug.Log("show toadd xp " + XpToAdd + " xp " + getCurrentXP());
@@ -124,18 +124,18 @@ public class GameStateController
 	/// </summary>
 	public int getCurrentXPLevel()
 	{
-		int num = getCurrentXP();
-		int num2 = 0;
+		int xp = getCurrentXP();
+		int level = 0;
 		foreach (int item in xpModel.xpLevel)
 		{
-			if (num > item)
+			if (xp > item)
 			{
-				num2++;
+				level++;
 				continue;
 			}
 			break;
 		}
-		return num2;
+		return level;
 	}
 
 	/// <summary>
@@ -146,10 +146,10 @@ public class GameStateController
 	{
 		if (stateModel.gameStateTable.ContainsKey("XpLevel"))
 		{
-			int num = int.Parse((string)stateModel.gameStateTable["XpLevel"]);
+			int storedLevel = int.Parse((string)stateModel.gameStateTable["XpLevel"]);
 			int currentXPLevel = getCurrentXPLevel();
-			Debug.Log(num + " n " + currentXPLevel);
-			if (num != currentXPLevel)
+			Debug.Log(storedLevel + " n " + currentXPLevel);
+			if (storedLevel != currentXPLevel)
 			{
 				stateModel.gameStateTable["XpLevel"] = currentXPLevel.ToString();
 				return true;
@@ -168,13 +168,13 @@ public class GameStateController
 	/// </summary>
 	public int currentXplevelProgress()
 	{
-		int num = getCurrentXPLevel() - 1;
-		int num2 = getCurrentXP();
-		for (int i = 0; i < num; i++)
+		int levelsBelow = getCurrentXPLevel() - 1;
+		int progress = getCurrentXP();
+		for (int i = 0; i < levelsBelow; i++)
 		{
-			num2 -= xpModel.xpLevel[i];
+			progress -= xpModel.xpLevel[i];
 		}
-		return num2;
+		return progress;
 	}
 
 	/// <summary>
@@ -248,8 +248,7 @@ public class GameStateController
 	/// </summary>
 	public bool isCarBought(string carKey)
 	{
-		Hashtable boughtItemKeys = stateModel.boughtItemKeys;
-		foreach (DictionaryEntry item in boughtItemKeys)
+		foreach (DictionaryEntry item in stateModel.boughtItemKeys)
 		{
 			if (string.Equals(item.Key.ToString(), carKey))
 			{
@@ -265,15 +264,15 @@ public class GameStateController
 	/// </summary>
 	public void buyThisCar(string carKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["isBought"];
-		hashtable.Add(carKey, "true");
+		Hashtable boughtItems = (Hashtable)stateModel.gameStateTable["isBought"];
+		boughtItems.Add(carKey, "true");
 		saveGameState();
 	}
 
 	public void AvailableThisCar(string carKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["Available"];
-		hashtable.Add(carKey, "true");
+		Hashtable availableItems = (Hashtable)stateModel.gameStateTable["Available"];
+		availableItems.Add(carKey, "true");
 		saveGameState();
 	}
 
@@ -302,8 +301,7 @@ public class GameStateController
 
 	public bool isPlayerBought(string playerKey)
 	{
-		Hashtable boughtItemKeys = stateModel.boughtItemKeys;
-		foreach (DictionaryEntry item in boughtItemKeys)
+		foreach (DictionaryEntry item in stateModel.boughtItemKeys)
 		{
 			if (string.Equals(item.Key.ToString(), playerKey))
 			{
@@ -315,8 +313,8 @@ public class GameStateController
 
 	public void buyThisPlayer(string playerKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["isBought"];
-		hashtable.Add(playerKey, "true");
+		Hashtable boughtItems = (Hashtable)stateModel.gameStateTable["isBought"];
+		boughtItems.Add(playerKey, "true");
 		saveGameState();
 	}
 
@@ -330,24 +328,24 @@ public class GameStateController
 	/// </summary>
 	public void setEquippedSkin(string Key, string SkinKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["upgradedCars"];
-		if (hashtable.Contains(Key))
+		Hashtable upgradedCars = (Hashtable)stateModel.gameStateTable["upgradedCars"];
+		if (upgradedCars.Contains(Key))
 		{
-			Hashtable hashtable2 = (Hashtable)hashtable[Key];
-			if (hashtable2.ContainsKey("equippedSkin"))
+			Hashtable entry = (Hashtable)upgradedCars[Key];
+			if (entry.ContainsKey("equippedSkin"))
 			{
-				hashtable2["equippedSkin"] = SkinKey;
+				entry["equippedSkin"] = SkinKey;
 			}
 			else
 			{
-				hashtable2.Add("equippedSkin", SkinKey);
+				entry.Add("equippedSkin", SkinKey);
 			}
 		}
 		else
 		{
-			Hashtable hashtable3 = new Hashtable();
-			hashtable.Add(Key, hashtable3);
-			hashtable3.Add("equippedSkin", SkinKey);
+			Hashtable newEntry = new Hashtable();
+			upgradedCars.Add(Key, newEntry);
+			newEntry.Add("equippedSkin", SkinKey);
 		}
 		saveGameState();
 	}
@@ -358,23 +356,23 @@ public class GameStateController
 	/// </summary>
 	public string getEquippedSkinsKey(string PlayerKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["upgradedCars"];
-		if (hashtable.Contains(PlayerKey))
+		Hashtable upgradedCars = (Hashtable)stateModel.gameStateTable["upgradedCars"];
+		if (upgradedCars.Contains(PlayerKey))
 		{
-			Hashtable hashtable2 = (Hashtable)hashtable[PlayerKey];
-			if (hashtable2.ContainsKey("equippedSkin"))
+			Hashtable entry = (Hashtable)upgradedCars[PlayerKey];
+			if (entry.ContainsKey("equippedSkin"))
 			{
-				return (string)hashtable2["equippedSkin"];
+				return (string)entry["equippedSkin"];
 			}
-			int num = int.Parse(PlayerKey.Substring(PlayerKey.IndexOf("_") + 1));
-			hashtable2.Add("equippedSkin", num + "_0");
-			return (string)hashtable2["equippedSkin"];
+			int keyNumber = int.Parse(PlayerKey.Substring(PlayerKey.IndexOf("_") + 1));
+			entry.Add("equippedSkin", keyNumber + "_0");
+			return (string)entry["equippedSkin"];
 		}
-		Hashtable hashtable3 = new Hashtable();
-		hashtable.Add(PlayerKey, hashtable3);
-		int num2 = int.Parse(PlayerKey.Substring(PlayerKey.IndexOf("_") + 1));
-		hashtable3.Add("equippedSkin", num2 + "_0");
-		return (string)hashtable3["equippedSkin"];
+		Hashtable newEntry = new Hashtable();
+		upgradedCars.Add(PlayerKey, newEntry);
+		int newKeyNumber = int.Parse(PlayerKey.Substring(PlayerKey.IndexOf("_") + 1));
+		newEntry.Add("equippedSkin", newKeyNumber + "_0");
+		return (string)newEntry["equippedSkin"];
 	}
 
 	/// <summary>
@@ -383,31 +381,29 @@ public class GameStateController
 	/// </summary>
 	public bool isSkinBought(string PlayerKey, string SkinKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["upgradedCars"];
-		if (hashtable.Contains(PlayerKey))
+		Hashtable upgradedCars = (Hashtable)stateModel.gameStateTable["upgradedCars"];
+		if (upgradedCars.Contains(PlayerKey))
 		{
-			Hashtable hashtable2 = (Hashtable)hashtable[PlayerKey];
-			if (hashtable2.Contains("BoughtSkins"))
+			Hashtable entry = (Hashtable)upgradedCars[PlayerKey];
+			if (entry.Contains("BoughtSkins"))
 			{
-				Hashtable hashtable3 = (Hashtable)hashtable2["BoughtSkins"];
+				Hashtable boughtSkins = (Hashtable)entry["BoughtSkins"];
+				foreach (DictionaryEntry item in boughtSkins)
 				{
-					foreach (DictionaryEntry item in hashtable3)
+					if (string.Equals(item.Key.ToString(), SkinKey))
 					{
-						if (string.Equals(item.Key.ToString(), SkinKey))
-						{
-							return true;
-						}
+						return true;
 					}
-					return false;
 				}
+				return false;
 			}
 			Debug.Log(SkinKey);
 			if (SkinKey == "Skin_0")
 			{
 				Debug.Log("First bought Working");
-				Hashtable hashtable4 = new Hashtable();
-				hashtable2.Add("BoughtSkins", hashtable4);
-				hashtable4.Add(SkinKey, true);
+				Hashtable newBoughtSkins = new Hashtable();
+				entry.Add("BoughtSkins", newBoughtSkins);
+				newBoughtSkins.Add(SkinKey, true);
 				return true;
 			}
 			return false;
@@ -417,32 +413,32 @@ public class GameStateController
 
 	public void buyThisSkin(string PlayerKey, string SkinKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["upgradedCars"];
-		if (hashtable.Contains(PlayerKey))
+		Hashtable upgradedCars = (Hashtable)stateModel.gameStateTable["upgradedCars"];
+		if (upgradedCars.Contains(PlayerKey))
 		{
-			Hashtable hashtable2 = (Hashtable)hashtable[PlayerKey];
-			if (hashtable2.Contains("BoughtSkins"))
+			Hashtable entry = (Hashtable)upgradedCars[PlayerKey];
+			if (entry.Contains("BoughtSkins"))
 			{
-				Hashtable hashtable3 = (Hashtable)hashtable2["BoughtSkins"];
-				if (!hashtable3.Contains(SkinKey))
+				Hashtable boughtSkins = (Hashtable)entry["BoughtSkins"];
+				if (!boughtSkins.Contains(SkinKey))
 				{
-					hashtable3.Add(SkinKey, true);
+					boughtSkins.Add(SkinKey, true);
 				}
 			}
 			else
 			{
-				Hashtable hashtable4 = new Hashtable();
-				hashtable2.Add("BoughtSkins", hashtable4);
-				hashtable4.Add(SkinKey, true);
+				Hashtable newBoughtSkins = new Hashtable();
+				entry.Add("BoughtSkins", newBoughtSkins);
+				newBoughtSkins.Add(SkinKey, true);
 			}
 		}
 		else
 		{
-			Hashtable hashtable5 = new Hashtable();
-			hashtable.Add(PlayerKey, hashtable5);
-			Hashtable hashtable6 = new Hashtable();
-			hashtable5.Add("BoughtSkins", hashtable6);
-			hashtable6.Add(SkinKey, true);
+			Hashtable newEntry = new Hashtable();
+			upgradedCars.Add(PlayerKey, newEntry);
+			Hashtable newBoughtSkins = new Hashtable();
+			newEntry.Add("BoughtSkins", newBoughtSkins);
+			newBoughtSkins.Add(SkinKey, true);
 		}
 		saveGameState();
 	}
@@ -453,10 +449,10 @@ public class GameStateController
 	/// </summary>
 	public void unlockThisLevel(string levelKey)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["unlockedLevels"];
-		if (!hashtable.ContainsKey(levelKey))
+		Hashtable unlockedLevels = (Hashtable)stateModel.gameStateTable["unlockedLevels"];
+		if (!unlockedLevels.ContainsKey(levelKey))
 		{
-			hashtable[levelKey] = "false";
+			unlockedLevels[levelKey] = "false";
 		}
 		saveGameState();
 	}
@@ -466,8 +462,8 @@ public class GameStateController
 	/// </summary>
 	public void setIsLevelWon(string levelKey, string status)
 	{
-		Hashtable hashtable = (Hashtable)stateModel.gameStateTable["unlockedLevels"];
-		hashtable[levelKey] = "true";
+		Hashtable unlockedLevels = (Hashtable)stateModel.gameStateTable["unlockedLevels"];
+		unlockedLevels[levelKey] = "true";
 		saveGameState();
 	}
 

@@ -26,7 +26,7 @@ public class GlobalDataHandler : Singleton<GlobalDataHandler>
 
 	public void Awake()
 	{
-		((UnityEngine.Object)base.gameObject).name = "GlobalDataHandler";
+		gameObject.name = "GlobalDataHandler";
 	}
 
 	protected override void OnEnableCallback()
@@ -69,50 +69,50 @@ public class GlobalDataHandler : Singleton<GlobalDataHandler>
 
 	private IEnumerator readStaticData(string filePath)
 	{
-		Hashtable myData = new Hashtable();
-		string result = string.Empty;
+		Hashtable staticData = new Hashtable();
+		string plistText = string.Empty;
 		// Streaming assets on some platforms are only reachable through a URL, so a "://" path is
 		// read through WWW instead of File.
 		if (filePath.Contains("://"))
 		{
-			WWW myW = new WWW(filePath);
-			yield return myW;
-			result = myW.text;
-			PListManager.ParsePListFile(result, ref myData, false);
+			WWW www = new WWW(filePath);
+			yield return www;
+			plistText = www.text;
+			PListManager.ParsePListFile(plistText, ref staticData, false);
 		}
 		else
 		{
-			result = File.ReadAllText(filePath);
-			PListManager.ParsePListFile(result, ref myData, false);
+			plistText = File.ReadAllText(filePath);
+			PListManager.ParsePListFile(plistText, ref staticData, false);
 		}
 		// Cars come before levels, sections and players; section status later looks up levels by
 		// key, so levels must be in the factory first.
-		Hashtable temp = (Hashtable)HashTableDB.getValueForKey(myData, "Cars");
-		yield return StartCoroutine(parseCarModels(temp));
-		Hashtable temp2 = (Hashtable)HashTableDB.getValueForKey(myData, "Levels");
-		yield return StartCoroutine(parseLevelModels(temp2));
-		Hashtable temp3 = (Hashtable)HashTableDB.getValueForKey(myData, "Sections");
-		yield return StartCoroutine(parseSectionModel(temp3));
-		Hashtable temp4 = (Hashtable)HashTableDB.getValueForKey(myData, "Players");
-		yield return StartCoroutine(parsePlayerModels(temp4));
-		Hashtable temp5 = (Hashtable)HashTableDB.getValueForKey(myData, "XpLevel");
-		yield return StartCoroutine(parseXpModels(temp5));
+		Hashtable carsTable = (Hashtable)HashTableDB.getValueForKey(staticData, "Cars");
+		yield return StartCoroutine(parseCarModels(carsTable));
+		Hashtable levelsTable = (Hashtable)HashTableDB.getValueForKey(staticData, "Levels");
+		yield return StartCoroutine(parseLevelModels(levelsTable));
+		Hashtable sectionsTable = (Hashtable)HashTableDB.getValueForKey(staticData, "Sections");
+		yield return StartCoroutine(parseSectionModel(sectionsTable));
+		Hashtable playersTable = (Hashtable)HashTableDB.getValueForKey(staticData, "Players");
+		yield return StartCoroutine(parsePlayerModels(playersTable));
+		Hashtable xpLevelTable = (Hashtable)HashTableDB.getValueForKey(staticData, "XpLevel");
+		yield return StartCoroutine(parseXpModels(xpLevelTable));
 	}
 
 	private IEnumerator readStateData(string filePath)
 	{
-		string result = string.Empty;
+		string plistText = string.Empty;
 		if (filePath.Contains("://"))
 		{
-			WWW myW = new WWW(filePath);
-			yield return myW;
-			result = myW.text;
-			PListManager.ParsePListFile(result, ref gameStateTable, false);
+			WWW www = new WWW(filePath);
+			yield return www;
+			plistText = www.text;
+			PListManager.ParsePListFile(plistText, ref gameStateTable, false);
 		}
 		else
 		{
-			result = File.ReadAllText(filePath);
-			PListManager.ParsePListFile(result, ref gameStateTable, false);
+			plistText = File.ReadAllText(filePath);
+			PListManager.ParsePListFile(plistText, ref gameStateTable, false);
 		}
 		yield return null;
 	}
@@ -132,9 +132,9 @@ public class GlobalDataHandler : Singleton<GlobalDataHandler>
 		string sourcePath = Path.Combine(Application.streamingAssetsPath, gameStateFileName);
 		if (sourcePath.Contains("://"))
 		{
-			WWW myW = new WWW(sourcePath);
-			yield return myW;
-			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, gameStateFileName), myW.bytes);
+			WWW www = new WWW(sourcePath);
+			yield return www;
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, gameStateFileName), www.bytes);
 		}
 		else
 		{
@@ -153,34 +153,34 @@ public class GlobalDataHandler : Singleton<GlobalDataHandler>
 	private IEnumerator parseCarModels(Hashtable table)
 	{
 		ArrayList carsList = HashTableDB.getValueForKey(table, "allCars") as ArrayList;
-		foreach (Hashtable eachHash in carsList)
+		foreach (Hashtable carData in carsList)
 		{
-			CarModel myModel = new CarModel();
-			myModel.initWithDic(eachHash);
-			Hashtable state = (Hashtable)gameStateTable["isBought"];
-			Hashtable state2 = (Hashtable)gameStateTable["Available"];
-			if (state2.ContainsKey(myModel.carKey))
+			CarModel carModel = new CarModel();
+			carModel.initWithDic(carData);
+			Hashtable boughtItems = (Hashtable)gameStateTable["isBought"];
+			Hashtable availableItems = (Hashtable)gameStateTable["Available"];
+			if (availableItems.ContainsKey(carModel.carKey))
 			{
-				myModel.isCarAvailable = true;
+				carModel.isCarAvailable = true;
 			}
-			if (state.ContainsKey(myModel.carKey))
+			if (boughtItems.ContainsKey(carModel.carKey))
 			{
-				myModel.isCarBought = true;
-				Hashtable hashtable = (Hashtable)gameStateTable["upgradedCars"];
-				if (hashtable.ContainsKey(myModel.carKey))
+				carModel.isCarBought = true;
+				Hashtable upgradedCars = (Hashtable)gameStateTable["upgradedCars"];
+				if (upgradedCars.ContainsKey(carModel.carKey))
 				{
-					Hashtable hashtable2 = (Hashtable)hashtable[myModel.carKey];
-					if (hashtable2.Count > 0)
+					Hashtable carUpgrades = (Hashtable)upgradedCars[carModel.carKey];
+					if (carUpgrades.Count > 0)
 					{
-						foreach (DictionaryEntry item in hashtable2)
+						foreach (DictionaryEntry item in carUpgrades)
 						{
 						}
 					}
 				}
 			}
 			CarModelController carModelController = new CarModelController();
-			carModelController.carModel = myModel;
-			Singleton<GlobalGameManager>.Instance.carFactory.addCarModelController(myModel.carKey, carModelController);
+			carModelController.carModel = carModel;
+			Singleton<GlobalGameManager>.Instance.carFactory.addCarModelController(carModel.carKey, carModelController);
 		}
 		yield return null;
 	}
@@ -188,49 +188,47 @@ public class GlobalDataHandler : Singleton<GlobalDataHandler>
 	private IEnumerator parsePlayerModels(Hashtable table)
 	{
 		ArrayList playersList = HashTableDB.getValueForKey(table, "allplayers") as ArrayList;
-		foreach (Hashtable eachHash in playersList)
+		foreach (Hashtable playerData in playersList)
 		{
-			PlayerModel myModel = new PlayerModel();
-			myModel.initWithDic(eachHash);
-			Hashtable state = (Hashtable)gameStateTable["isBought"];
-			if (state.ContainsKey(myModel.playerKey))
+			PlayerModel playerModel = new PlayerModel();
+			playerModel.initWithDic(playerData);
+			Hashtable boughtItems = (Hashtable)gameStateTable["isBought"];
+			if (boughtItems.ContainsKey(playerModel.playerKey))
 			{
-				myModel.isPlayerBought = true;
+				playerModel.isPlayerBought = true;
 			}
 			PlayerModelController playerModelController = new PlayerModelController();
-			playerModelController.playerModel = myModel;
-			Singleton<GlobalGameManager>.Instance.playerFactory.addPlayerModelController(myModel.playerKey, playerModelController);
+			playerModelController.playerModel = playerModel;
+			Singleton<GlobalGameManager>.Instance.playerFactory.addPlayerModelController(playerModel.playerKey, playerModelController);
 		}
 		yield return null;
 	}
 
 	private IEnumerator parseSectionModel(Hashtable table)
 	{
-		Hashtable sectionList = table;
-		foreach (string key in sectionList.Keys)
+		foreach (string key in table.Keys)
 		{
-			Hashtable eachSection = (Hashtable)sectionList[key];
-			SectionModel mySectionModel = new SectionModel();
-			mySectionModel.initWithDic(eachSection, key);
+			Hashtable eachSection = (Hashtable)table[key];
+			SectionModel sectionModel = new SectionModel();
+			sectionModel.initWithDic(eachSection, key);
 			SectionModelController sectionController = new SectionModelController();
-			sectionController.model = mySectionModel;
-			Singleton<GlobalGameManager>.Instance.sectionFactory.addLevelModelController(mySectionModel.sectionKey, sectionController);
+			sectionController.model = sectionModel;
+			Singleton<GlobalGameManager>.Instance.sectionFactory.addLevelModelController(sectionModel.sectionKey, sectionController);
 		}
 		yield return null;
 	}
 
 	private IEnumerator parseLevelModels(Hashtable table)
 	{
-		Hashtable sectionList = table;
 		Hashtable unlockedTable = (Hashtable)gameStateTable["unlockedLevels"];
-		foreach (string key in sectionList.Keys)
+		foreach (string sectionKey in table.Keys)
 		{
-			Hashtable eachSection = (Hashtable)sectionList[key];
-			foreach (string key2 in eachSection.Keys)
+			Hashtable eachSection = (Hashtable)table[sectionKey];
+			foreach (string levelKey in eachSection.Keys)
 			{
-				Hashtable levelDetailDic = (Hashtable)eachSection[key2];
+				Hashtable levelDetailDic = (Hashtable)eachSection[levelKey];
 				LevelModel levelModel = new LevelModel();
-				levelModel.initWithDic(key.ToString(), key2.ToString(), levelDetailDic);
+				levelModel.initWithDic(sectionKey, levelKey, levelDetailDic);
 				if (unlockedTable.ContainsKey(levelModel.levelKey))
 				{
 					levelModel.isUnlocked = true;
@@ -248,8 +246,8 @@ public class GlobalDataHandler : Singleton<GlobalDataHandler>
 
 	public bool saveGameState(Hashtable stateTable)
 	{
-		string pList = Path.Combine(Application.persistentDataPath, gameStateFileName);
+		string filePath = Path.Combine(Application.persistentDataPath, gameStateFileName);
 		// Returns whether the write succeeded; GameStateController ignores this result.
-		return PListManager.SavePlistToFile(pList, stateTable);
+		return PListManager.SavePlistToFile(filePath, stateTable);
 	}
 }

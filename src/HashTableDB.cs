@@ -32,11 +32,11 @@ public static class HashTableDB
 		}
 	}
 
-	public static void printArrayList(ArrayList inputTable)
+	public static void printArrayList(ArrayList inputList)
 	{
-		if (inputTable != null)
+		if (inputList != null)
 		{
-			foreach (object item in inputTable)
+			foreach (object item in inputList)
 			{
 				Debug.Log(item);
 			}

@@ -17,11 +17,11 @@ public class LevelModel
 
 	public Hashtable hashtable;
 
-	public void initWithDic(string sectionKey, string levelKey, Hashtable dic)
+	public void initWithDic(string section, string level, Hashtable dic)
 	{
-		sectionNumber = sectionKey;
-		levelNumber = levelKey;
-		this.levelKey = sectionKey + "_" + levelKey;
+		sectionNumber = section;
+		levelNumber = level;
+		levelKey = section + "_" + level;
 		hashtable = dic;
 	}
 }

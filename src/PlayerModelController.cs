@@ -26,8 +26,8 @@ public class PlayerModelController
 	public int getPlayerIndex()
 	{
 		string playerKey = playerModel.playerKey;
-		int num = playerKey.IndexOf('_');
-		return int.Parse(playerKey.Substring(num + 1));
+		int underscoreIndex = playerKey.IndexOf('_');
+		return int.Parse(playerKey.Substring(underscoreIndex + 1));
 	}
 
 	public int getPrice()

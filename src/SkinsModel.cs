@@ -16,9 +16,9 @@ public class SkinsModel
 	public static List<SkinsModel> listFromTable(Hashtable skins)
 	{
 		List<SkinsModel> list = new List<SkinsModel>();
-		foreach (DictionaryEntry item in skins)
+		foreach (DictionaryEntry entry in skins)
 		{
-			list.Add(new SkinsModel { Key = (string)item.Key, price = (int)item.Value });
+			list.Add(new SkinsModel { Key = (string)entry.Key, price = (int)entry.Value });
 		}
 		list.Sort((a, b) => number(a.Key).CompareTo(number(b.Key)));
 		return list;

@@ -11,9 +11,9 @@ public class XpModel
 	public void initWithDic(Hashtable inputHash)
 	{
 		xpLevel = new List<int>();
-		foreach (int item in (ArrayList)inputHash["levels"])
+		foreach (int threshold in (ArrayList)inputHash["levels"])
 		{
-			xpLevel.Add(item);
+			xpLevel.Add(threshold);
 		}
 	}
 }
