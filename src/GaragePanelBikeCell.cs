@@ -10,13 +10,6 @@ public class GaragePanelBikeCell : MonoBehaviour {
     public GameObject PriceTag;
     public DOTweenAnimation animation;
 
-
-	public GaragePanelBikeCell()
-	{
-		
-	}
-
-
 	void Awake(){
 		// The inspector value is replaced with the component on this object, which must exist.
 		animation = GetComponent<DOTweenAnimation>();

@@ -79,8 +79,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
             // carButtonClicked. In the other branch currentPlayerModel must already be set, as
             // panelEnabled does.
             Singleton<PermenentUIPanelHandler>.Instance.carStatsPanel.populateDialsAndNumbers(currentBikeModel);
-            int carIndex = currentBikeModel.getCarIndex();
-            carButtonClicked(carIndex);
+            carButtonClicked(currentBikeModel.getCarIndex());
             foreach (GameObject item in AllPlayerPanelItems)
             {
                 item.SetActive(false);
@@ -97,8 +96,7 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
         }
         else
         {
-            int playerIndex = currentPlayerModel.getPlayerIndex();
-            PlayerButtonClicked(playerIndex);
+            PlayerButtonClicked(currentPlayerModel.getPlayerIndex());
             foreach (GameObject item in AllCarPanelItems)
             {
                 item.SetActive(false);
@@ -134,10 +132,10 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
 
         // The skin panel found in the scene may not be the one cached in skinPanel, so it is
         // updated separately and skipped when none is active.
-        SkinPanelHandler temp = FindObjectOfType<SkinPanelHandler>();
-        if(temp != null)
+        SkinPanelHandler sceneSkinPanel = FindObjectOfType<SkinPanelHandler>();
+        if(sceneSkinPanel != null)
         {
-            temp.currentBikeModel = currentBikeModel;
+            sceneSkinPanel.currentBikeModel = currentBikeModel;
         }
         if (currentBikeModel.getIfBought())
         {
@@ -531,8 +529,8 @@ public class GaragePanelHandler : MonoBehaviour, IUIPanelInterface
         if (ConsoliAds.Instance.IsRewardedVideoAvailable(5))
         {
             LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross"
-                                                , onYesoOrNo: (bool obj) => {
-                                                    if (obj)
+                                                , onYesoOrNo: (bool confirmed) => {
+                                                    if (confirmed)
                                                     {
                                                         System.Action unlock = null;
                                                         unlock = () =>

@@ -148,8 +148,8 @@ public class SkinPanelHandler : MonoBehaviour
     {
         if (isBikeToggled)
         {
-            int _index = Singleton<GlobalGameManager>.Instance.gameStateController.getEquippedSkinIndex(Singleton<GlobalGameManager>.Instance.gameStateController.getEquippedCarKey());
-            carButtonClicked(_index);
+            int equippedSkinIndex = Singleton<GlobalGameManager>.Instance.gameStateController.getEquippedSkinIndex(Singleton<GlobalGameManager>.Instance.gameStateController.getEquippedCarKey());
+            carButtonClicked(equippedSkinIndex);
 
             foreach (var item in AllCarPanelItems)
             {
@@ -219,7 +219,7 @@ public class SkinPanelHandler : MonoBehaviour
             tween.Kill(false);
 
         // Normalized position is index over last index: skin 2 with 5 cells gives 2 / 4 = 0.5.
-        tween = scrollRectBikes.DOHorizontalNormalizedPos((float)currentBikeSkinIndex / (float)(allBikeCells.Length - 1), 0.2f).SetEase(Ease.InOutSine);
+        tween = scrollRectBikes.DOHorizontalNormalizedPos((float)currentBikeSkinIndex / (allBikeCells.Length - 1), 0.2f).SetEase(Ease.InOutSine);
 
         setApproproateButton();
 
@@ -336,7 +336,7 @@ public class SkinPanelHandler : MonoBehaviour
                     allBikeCells[i].selectedSprite.SetActive(false);
                 }
 
-                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentBikeModel.carModel.carKey, BikeSkins.SkinModels[i].Key) == true)
+                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentBikeModel.carModel.carKey, BikeSkins.SkinModels[i].Key))
                 {
                     allBikeCells[i].lockedIconSprite.SetActive(false);
                 }
@@ -364,7 +364,7 @@ public class SkinPanelHandler : MonoBehaviour
     /// </summary>
     void setPlayerStuffAccordingToPlayerSelected()
     {
-        if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[currentPlayerSkinIndex].Key) == true)
+        if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[currentPlayerSkinIndex].Key))
         {
             Singleton<GlobalGameManager>.Instance.gameStateController.setEquippedSkin(currentPlayerModel.playerModel.playerKey, PlayerSkins.getSkinKey(currentPlayerSkinIndex));
         }
@@ -372,7 +372,7 @@ public class SkinPanelHandler : MonoBehaviour
         if (tween != null)
             tween.Kill(false);
 
-        tween = ScrollRectPlayer.DOHorizontalNormalizedPos((float)currentPlayerSkinIndex / (float)(allPlayerCells.Length - 1), 0.2f).SetEase(Ease.InOutSine);
+        tween = ScrollRectPlayer.DOHorizontalNormalizedPos((float)currentPlayerSkinIndex / (allPlayerCells.Length - 1), 0.2f).SetEase(Ease.InOutSine);
 
     }
 
@@ -385,7 +385,7 @@ public class SkinPanelHandler : MonoBehaviour
     {
         if (PlayerSkins.SkinModels[currentPlayerSkinIndex] != null)
         {
-            if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[currentPlayerSkinIndex].Key) == true)
+            if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[currentPlayerSkinIndex].Key))
             {
                 return true;
             }
@@ -424,7 +424,7 @@ public class SkinPanelHandler : MonoBehaviour
                     allPlayerCells[i].selectedSprite.SetActive(false);
                 }
 
-                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[i].Key) == true)
+                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[i].Key))
                 {
                     allPlayerCells[i].lockedIconSprite.SetActive(false);
                 }
@@ -448,7 +448,7 @@ public class SkinPanelHandler : MonoBehaviour
         {
             if (MainMenuUIHandler.instance.isGamePlay)
             {
-                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentBikeModel.carModel.carKey, BikeSkins.SkinModels[currentBikeSkinIndex].Key) == true)
+                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentBikeModel.carModel.carKey, BikeSkins.SkinModels[currentBikeSkinIndex].Key))
                 {
                     MainMenuUIHandler.instance.loadGamePlay();
                     if (Application.internetReachability != NetworkReachability.NotReachable)
@@ -468,7 +468,7 @@ public class SkinPanelHandler : MonoBehaviour
         {
             if (MainMenuUIHandler.instance.isGamePlay)
             {
-                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[currentPlayerSkinIndex].Key) == true)
+                if (Singleton<GlobalGameManager>.Instance.gameStateController.isSkinBought(currentPlayerModel.playerModel.playerKey, PlayerSkins.SkinModels[currentPlayerSkinIndex].Key))
                 {
                     MainMenuUIHandler.instance.loadGamePlay();
                     if (Application.internetReachability != NetworkReachability.NotReachable)
@@ -563,9 +563,9 @@ public class SkinPanelHandler : MonoBehaviour
         // shown.
         if (ConsoliAds.Instance.IsRewardedVideoAvailable(5))
         {
-            LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "Lucky Chance", "You will be shown ads to unlock \n'" + currentBikeModel.carModel.carName + "'", -1, ShowAnimationType.none, (isClr) =>
+            LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "Lucky Chance", "You will be shown ads to unlock \n'" + currentBikeModel.carModel.carName + "'", -1, ShowAnimationType.none, (confirmed) =>
             {
-                if (isClr)
+                if (confirmed)
                 {
                     System.Action unlock = null;
                     unlock = () =>
@@ -660,13 +660,13 @@ public class SkinPanelHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Does what UnlockThisBikeSkin does, but for skin i, which must be a valid index into
+    /// Does what UnlockThisBikeSkin does, but for the skin at skinIndex, which must be a valid index into
     /// BikeSkins.SkinModels.
     /// </summary>
-    public void UnlockBikeSkinAndEquiped(int i)
+    public void UnlockBikeSkinAndEquiped(int skinIndex)
     {
-        Singleton<GlobalGameManager>.Instance.gameStateController.buyThisSkin(currentBikeModel.carModel.carKey, BikeSkins.SkinModels[i].Key);
-        carButtonClicked(BikeSkins.getSkinIndex(i));
+        Singleton<GlobalGameManager>.Instance.gameStateController.buyThisSkin(currentBikeModel.carModel.carKey, BikeSkins.SkinModels[skinIndex].Key);
+        carButtonClicked(BikeSkins.getSkinIndex(skinIndex));
         garagePanel.setApproproateButton();
     }
 
