@@ -20,8 +20,8 @@ public class GlobalGiftManager : Singleton<GlobalGiftManager>
 	private float timerValue = 3f;
 	private int currentGiftIndex;
 	private bool startTimer = false;
-	private bool returnValue = false;
-	private System.Action<bool> returnAction;
+	private bool isClaimed = false;
+	private System.Action<bool> onGiftFinished;
 
 	protected override void OnEnableCallback()
 	{
@@ -74,29 +74,29 @@ public class GlobalGiftManager : Singleton<GlobalGiftManager>
 		timerPanel.SetActive(false);
 		// A rewarded video plays only after a claim, and another one is loaded straight away for
 		// the next gift.
-		if (returnValue)
+		if (isClaimed)
         {
 			ConsoliAds.Instance.ShowRewardedVideo(5);
 			ConsoliAds.Instance.LoadRewarded(5);
 
 		}
-		if (returnAction != null)
+		if (onGiftFinished != null)
 		{
-			returnAction(returnValue);
+			onGiftFinished(isClaimed);
 		}
 
 		//resetting stuff
-		returnValue = false;
-		returnAction = null;
+		isClaimed = false;
+		onGiftFinished = null;
 	}
 
 	/// <summary>
 	/// With randomGift set, giftIndex is ignored and any panel index may be chosen. A fixed index
 	/// must be within the giftPanels bounds.
 	/// </summary>
-	public void initGiftSystemAndGiveGift(int giftIndex = 0,bool randomGift = false, System.Action<bool> returnFunc = null)
+	public void initGiftSystemAndGiveGift(int giftIndex = 0,bool randomGift = false, System.Action<bool> onFinished = null)
     {
-		returnAction = returnFunc;
+		onGiftFinished = onFinished;
 		canvas.SetActive(true);
 		int giftToInit = giftIndex;
 
@@ -107,7 +107,7 @@ public class GlobalGiftManager : Singleton<GlobalGiftManager>
 
 		currentGiftIndex = giftToInit;
 
-		startGiftCoRoutine();
+		playGiftGrowTween();
 
 		if (!randomGift)
         {
@@ -115,7 +115,7 @@ public class GlobalGiftManager : Singleton<GlobalGiftManager>
 		}
     }
 
-	private void startGiftCoRoutine()
+	private void playGiftGrowTween()
     {
 		giftImage.gameObject.SetActive(true);
 		// Starting at a near-zero scale, the tween grows the image to 1.5x over one second.
@@ -137,7 +137,7 @@ public class GlobalGiftManager : Singleton<GlobalGiftManager>
 	/// The reward is granted as soon as the claim is pressed, before the ad runs and whatever the
 	/// ad's outcome.
 	/// </summary>
-	private void startGiftThing()
+	private void showClaimedGift()
     {
 		giftClaimText.SetActive(false);
 		giftClaimButton.SetActive(false);
@@ -150,13 +150,13 @@ public class GlobalGiftManager : Singleton<GlobalGiftManager>
 	}
 	public void claimButtonPressed()
     {
-		returnValue = true;
-		startGiftThing();
+		isClaimed = true;
+		showClaimedGift();
     }
 
 	public void closeButtonPressed()
     {
-		returnValue = false;
+		isClaimed = false;
 		cleanupCanvas();
 	}
 

@@ -35,7 +35,7 @@ public class HudPanelHandler : MonoBehaviour
         coinText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentCoins().ToString();
         livesText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentLives().ToString();
         fuelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentNitro().ToString();
-        xpLevelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel() + string.Empty;
+        xpLevelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel().ToString();
         float current = Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress();
         float max = Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax();
         print("FillAmount" + current / max);
@@ -62,7 +62,7 @@ public class HudPanelHandler : MonoBehaviour
         coinText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentCoins().ToString();
         livesText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentLives().ToString();
         fuelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentNitro().ToString();
-        xpLevelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel() + string.Empty;
+        xpLevelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel().ToString();
         float current = Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress();
         float max = Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax();
         print("FillAmount" + current / max);
@@ -110,9 +110,9 @@ public class HudPanelHandler : MonoBehaviour
     /// The HUD and back button show only in the scene named mainmenu, compared case-insensitively.
     /// Null checks cover objects already destroyed during a scene change.
     /// </summary>
-    public void SceneManager_ActiveSceneChanged(UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.Scene arg1)
+    public void SceneManager_ActiveSceneChanged(UnityEngine.SceneManagement.Scene previousScene, UnityEngine.SceneManagement.Scene newScene)
     {
-        if (arg1.name.ToLower() == "mainmenu")
+        if (newScene.name.ToLower() == "mainmenu")
         {
             if (hudPanel)
             {

@@ -24,9 +24,9 @@ public class SectionIcon : MonoBehaviour
     /// While null, presses are ignored.
     /// </summary>
     public Action<SectionIcon> buttonCallback = null;
-    public void SetController(SectionModelController tempController)
+    public void SetController(SectionModelController sectionController)
     {
-        controller = tempController;
+        controller = sectionController;
     }
 
     public void buttonPressed()
@@ -65,12 +65,12 @@ public class SectionIcon : MonoBehaviour
         mainThumb.sprite = Sprite.Create(Resources.Load("SectionSprites/criminal_" + controller.getKey(), typeof(Texture2D)) as Texture2D, mainThumb.sprite.rect, mainThumb.sprite.pivot);
         // Even sections start 2000 above their slot, odd ones 2000 below. Here the number must be
         // an integer.
-        int tempMultipler = int.Parse(controller.getSectionNumber()) % 2 == 0 ? -1 : 1;
+        int direction = int.Parse(controller.getSectionNumber()) % 2 == 0 ? -1 : 1;
 
         var rt = GetComponent<RectTransform>();
 
 
-        rt.localPosition = new Vector2(controller.getIconPosition().x, controller.getIconPosition().y - 2000 * tempMultipler);
+        rt.localPosition = new Vector2(controller.getIconPosition().x, controller.getIconPosition().y - 2000 * direction);
 
 
         rt.DOLocalMove(controller.getIconPosition(), 0.5f).SetEase(Ease.InOutSine).SetDelay(sectionTimeDelay).OnStart(() =>
@@ -107,13 +107,13 @@ public class SectionIcon : MonoBehaviour
         var rt = GetComponent<RectTransform>();
 
         // Leaves 2000 to the left unless isRight, with the same staggered delay.
-        Vector2 Finalpos = new Vector2(controller.getIconPosition().x - 2000, controller.getIconPosition().y);
+        Vector2 targetPosition = new Vector2(controller.getIconPosition().x - 2000, controller.getIconPosition().y);
 
         if (isRight)
-            Finalpos = new Vector2(controller.getIconPosition().x + 2000, controller.getIconPosition().y);
+            targetPosition = new Vector2(controller.getIconPosition().x + 2000, controller.getIconPosition().y);
 
 
-        rt.DOLocalMove(Finalpos, 0.5f).SetEase(Ease.InOutSine).SetDelay(sectionTimeDelay).OnStart(() =>
+        rt.DOLocalMove(targetPosition, 0.5f).SetEase(Ease.InOutSine).SetDelay(sectionTimeDelay).OnStart(() =>
         {
             // Executed at the beginning of the sequence.
             return;
@@ -127,10 +127,10 @@ public class SectionIcon : MonoBehaviour
         var rt = GetComponent<RectTransform>();
 
         // Every icon goes to the same spot and scale, still staggered by section.
-        Vector2 Finalpos = new Vector2(300  , 650);
+        Vector2 targetPosition = new Vector2(300  , 650);
 
 
-        rt.DOLocalMove(Finalpos, 0.5f).SetEase(Ease.InOutSine).SetDelay(sectionTimeDelay).OnStart(() =>
+        rt.DOLocalMove(targetPosition, 0.5f).SetEase(Ease.InOutSine).SetDelay(sectionTimeDelay).OnStart(() =>
         {
             // Executed at the beginning of the sequence.
             return;

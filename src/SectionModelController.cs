@@ -121,12 +121,11 @@ public class SectionModelController
 
 	public Vector3 getIconPosition()
 	{
-		string text = (string)model.hashtable["IconPos"];
-		string[] array = text.Split(',');
+		string iconPosText = (string)model.hashtable["IconPos"];
+		string[] coords = iconPosText.Split(',');
 		// Offsets x by 950 and y by 550 from the stored "x,y,z"; e.g. "10,20,0" gives (960, 570,
 		// 0). Parsing uses the current culture.
-		Vector3 result = new Vector3(float.Parse(array[0]) + 950f, float.Parse(array[1]) + 550f, float.Parse(array[2]));
-		return result;
+		return new Vector3(float.Parse(coords[0]) + 950f, float.Parse(coords[1]) + 550f, float.Parse(coords[2]));
 	}
 
 	public string getKey()

@@ -70,41 +70,41 @@ public class SectionPanelHandler : MonoBehaviour, IUIPanelInterface
 	{
 		clearIcons();
 		SoundManager.Instance.playSfx(Sfx.speedBrake);
-		foreach (SectionModelController lmc in GlobalGameManager.Instance.sectionFactory.allLevelModelControllers.Values)
+		foreach (SectionModelController sectionController in GlobalGameManager.Instance.sectionFactory.allLevelModelControllers.Values)
 		{
 			GameObject newIcon = Instantiate(sectionIconPrefab, scrollView.content);
-			SectionIcon currLevel = newIcon.GetComponent<SectionIcon>();
-			currLevel.SetController(lmc);
-			currLevel.RefreshIcon();
-			allIcons.Add(currLevel);
+			SectionIcon icon = newIcon.GetComponent<SectionIcon>();
+			icon.SetController(sectionController);
+			icon.RefreshIcon();
+			allIcons.Add(icon);
 			// Subscribed after the icon is refreshed, so the callback always sees a controller
 			// already set.
-			currLevel.buttonCallback += SectionIcon_ButtonCallback;
+			icon.buttonCallback += SectionIcon_ButtonCallback;
 		}
 	}
 	public void UnlockAllLevels()
 	{
-		foreach (SectionModelController lmc in GlobalGameManager.Instance.sectionFactory.allLevelModelControllers.Values)
+		foreach (SectionModelController sectionController in GlobalGameManager.Instance.sectionFactory.allLevelModelControllers.Values)
 		{
-			lmc.unlockThisLevel();
+			sectionController.unlockThisLevel();
 			// Sections and their levels are unlocked in data first; the UI refresh below only
 			// mirrors that state.
-			foreach (LevelModelController cmc in GlobalGameManager.Instance.levelFactory.getAllLevelsForSection(lmc.getKey()))
+			foreach (LevelModelController levelController in GlobalGameManager.Instance.levelFactory.getAllLevelsForSection(sectionController.getKey()))
 			{
-				cmc.unlockThisLevel();
+				levelController.unlockThisLevel();
 			}
 			
 		}
-		foreach (SectionIcon cmc in allIcons)
+		foreach (SectionIcon icon in allIcons)
 		{
-			cmc.PreRefresh();
+			icon.PreRefresh();
 		}
 		// Level cells are found scene-wide because they belong to the popup, not to this panel's
 		// icon list.
-		SmallLevelCellUI[] Allocells = GameObject.FindObjectsOfType<SmallLevelCellUI>();
-		foreach (SmallLevelCellUI cmc in Allocells)
+		SmallLevelCellUI[] allCells = GameObject.FindObjectsOfType<SmallLevelCellUI>();
+		foreach (SmallLevelCellUI cell in allCells)
 		{
-			cmc.SetLevelUnlock();
+			cell.SetLevelUnlock();
 		}
 	}
 
@@ -115,24 +115,24 @@ public class SectionPanelHandler : MonoBehaviour, IUIPanelInterface
 	}
 
 
-	void SectionIcon_ButtonCallback(SectionIcon obj)
+	void SectionIcon_ButtonCallback(SectionIcon tappedIcon)
 	{
 		// Section numbers are zero-based strings, so the event name is one-based: section "0"
 		// reports "T_AS_1".
-		LanletraAnalyticsManager.reportGeneralEvent("T_AS_" + (int.Parse(GlobalGameManager.Instance.sectionFactory.getLevelControllerByKey(obj.controller.getKey()).getSectionNumber()) + 1));
+		LanletraAnalyticsManager.reportGeneralEvent("T_AS_" + (int.Parse(GlobalGameManager.Instance.sectionFactory.getLevelControllerByKey(tappedIcon.controller.getKey()).getSectionNumber()) + 1));
 		// Icons before the tapped one tween out with false and those after it with true, giving a
 		// direction relative to the selection.
-		bool comingBack = false;
+		bool isPastSelected = false;
 		SoundManager.Instance.playSfx(Sfx.speedBrake);
 		foreach (SectionIcon currLevel in allIcons)
 		{
-			if (currLevel != obj)
+			if (currLevel != tappedIcon)
 			{
-				currLevel.DoTweenOut(comingBack);
+				currLevel.DoTweenOut(isPastSelected);
 			}
 			else
 			{
-				comingBack = true;
+				isPastSelected = true;
 				currLevel.DoTweenAtPosition();
 			}
 		}
@@ -144,7 +144,7 @@ public class SectionPanelHandler : MonoBehaviour, IUIPanelInterface
         ConsoliAds.Instance.ShowInterstitial(1);
 		// The interstitial is requested before the check, so it is shown even when no valid level
 		// is selected.
-		if (sectionPopup.isValidSelected==true)
+		if (sectionPopup.isValidSelected)
 		{
 			// A tapped cell that is won stays overridden, so this branch covers replays of the
 			// tapped level.
@@ -159,7 +159,7 @@ public class SectionPanelHandler : MonoBehaviour, IUIPanelInterface
 			{
 				// Without an override only an unlocked, unbeaten level starts; otherwise nothing
 				// happens.
-				if (selectedSection.getIfUnlocked() == true && selectedSection.getIfWon() == false)
+				if (selectedSection.getIfUnlocked() && !selectedSection.getIfWon())
 				{
 					GlobalGameManager.Instance.gameStateController.setSelectedLevel(selectedSection.getKey());
 
@@ -201,7 +201,7 @@ public class SectionPanelHandler : MonoBehaviour, IUIPanelInterface
 
 		// Before the tutorial is done the heading reads "Tutorial"; after it, level 0 named "X"
 		// reads "Heat 1 : X".
-		if (GlobalGameManager.Instance.getIfTutorialDone() == true)
+		if (GlobalGameManager.Instance.getIfTutorialDone())
 		{
 			NotTutorialItem.SetActive(true);
 			TutorialItem.SetActive(false);

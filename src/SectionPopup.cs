@@ -78,9 +78,9 @@ public class SectionPopup : MonoBehaviour
 
         BikeThumbNail.sprite = Resources.Load("BikesTex/Thumbnail/" + GlobalGameManager.Instance.gameStateController.getEquippedCarIndex() + "/" + GlobalGameManager.Instance.gameStateController.getEquippedSkinIndex(GlobalGameManager.Instance.gameStateController.getEquippedCarKey()), typeof(Sprite)) as Sprite;
 
-        foreach (SectionModelController lmc in GlobalGameManager.Instance.sectionFactory.allLevelModelControllers.Values)
+        foreach (SectionModelController sectionController in GlobalGameManager.Instance.sectionFactory.allLevelModelControllers.Values)
         {
-            foreach (LevelModelController cmc in GlobalGameManager.Instance.levelFactory.getAllLevelsForSection(lmc.getKey()))
+            foreach (LevelModelController levelController in GlobalGameManager.Instance.levelFactory.getAllLevelsForSection(sectionController.getKey()))
             {
                 // Returning here stops filling cells early, so later levels get no cell at all.
                 if (cellNumber >= allCells.Count)
@@ -88,24 +88,24 @@ public class SectionPopup : MonoBehaviour
                     return;
                 }
 
-                SmallLevelCellUI curr = allCells[cellNumber];
-                curr.levelModelController = cmc;
-                curr.sectionPopup = this;
+                SmallLevelCellUI cell = allCells[cellNumber];
+                cell.levelModelController = levelController;
+                cell.sectionPopup = this;
 
-                if (cmc.getIfUnlocked())
+                if (levelController.getIfUnlocked())
                 {
-                    if (cmc.getIfWon())
+                    if (levelController.getIfWon())
                     {
-                        curr.LockImage.SetActive(false);
+                        cell.LockImage.SetActive(false);
                     }
                     else
                     {
-                        curr.LockImage.SetActive(false);
+                        cell.LockImage.SetActive(false);
                         // Only the first unlocked, unbeaten level becomes the default selection;
                         // won levels are never picked by default.
-                        if (isValidSelected == false)
+                        if (!isValidSelected)
                         {
-                            SelectedLevelCell = curr;
+                            SelectedLevelCell = cell;
                             SelectedLevelCell.CurrentSelected.SetActive(true);
                             // A 1.2 scale marks the selected cell; clearScrollView and taps reset
                             // it to 1.
@@ -115,7 +115,7 @@ public class SectionPopup : MonoBehaviour
                             FlagText.text = SelectedLevelCell.levelModelController.getMaxScore().ToString();
                             RewardText.text = SelectedLevelCell.levelModelController.getLevelReward().ToString();
                             ArenaText.text = SelectedLevelCell.levelModelController.getLevelName();
-                            arenaThumb.sprite = Resources.Load("LevelThumbs/" + cmc.getArenaImageId(), typeof(Sprite)) as Sprite;
+                            arenaThumb.sprite = Resources.Load("LevelThumbs/" + levelController.getArenaImageId(), typeof(Sprite)) as Sprite;
 
                             // Scrolls the list to the selected cell using the scrollbar values set
                             // on that cell.
@@ -124,14 +124,14 @@ public class SectionPopup : MonoBehaviour
 
                             isValidSelected = true;
 
-                            sectionPanel.selectedSection = cmc;
+                            sectionPanel.selectedSection = levelController;
                             print("Time Worked");
                         }
                     }
                 }
                 else
                 {
-                    curr.LockImage.SetActive(true);
+                    cell.LockImage.SetActive(true);
                 }
                 cellNumber++;
             }

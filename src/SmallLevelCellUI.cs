@@ -87,7 +87,7 @@ public class SmallLevelCellUI : MonoBehaviour
         levelModelController.unlockThisLevel();
         sectionPopup.StartMissionImage.sprite = sectionPopup.GreenSprite;
         sectionPopup.StartMissionText.text = "START MISSION";
-        LockImage.gameObject.SetActive(false);
+        LockImage.SetActive(false);
 
         if (!sectionPopup.isValidSelected)
         {

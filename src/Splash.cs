@@ -40,7 +40,6 @@ public class Splash : MonoBehaviour {
 	IEnumerator LoadGame(){
 		Time.timeScale = 1;
 
-        Slider loadingSlider = GetComponentInChildren<Slider>();
 		timepassStrings.text = "LOADING..";
 
         yield return StartCoroutine(Singleton<GlobalGameManager>.Instance.loadAllGameData());
@@ -56,6 +55,6 @@ public class Splash : MonoBehaviour {
 		// Disabling the button stops a second tap from starting another scene load.
 		TapToStart.interactable = false;
 		TapToStart.image.enabled = false;
-		AsyncOperation async = SceneManager.LoadSceneAsync (levelName);
+		SceneManager.LoadSceneAsync (levelName);
 	}
 }
