@@ -16,22 +16,22 @@ public class RewardsPanelUIManager : MonoBehaviour
 
     public Image[] XpLoading;
 
-    public void UpodateUI(int perviousLevel,int newLevel)
+    public void UpodateUI(int previousLevel,int newLevel)
     {
-        Debug.Log("Level Updated :new level:" + newLevel + "previous level:" + perviousLevel); 
+        Debug.Log("Level Updated :new level:" + newLevel + "previous level:" + previousLevel); 
        
         // On a level-up, both bars fill from empty to full over two seconds. The level-up handler
         // runs only when the second bar finishes.
-        if (perviousLevel < newLevel)
+        if (previousLevel < newLevel)
         {
            
-            Debug.Log("Level Updated :new level:" + newLevel + "previous level:" + perviousLevel);
-            xpLevelText.text = perviousLevel.ToString();
-            DOTweenModuleUI.DOText(xpLevelText,newLevel.ToString(), 2f, false, ScrambleMode.Numerals).SetDelay(0.2f);
+            Debug.Log("Level Updated :new level:" + newLevel + "previous level:" + previousLevel);
+            xpLevelText.text = previousLevel.ToString();
+            xpLevelText.DOText(newLevel.ToString(), 2f, false, ScrambleMode.Numerals).SetDelay(0.2f);
             XpLoading[0].fillAmount = 0;
             XpLoading[1].fillAmount = 0;
-            DOTweenModuleUI.DOFillAmount(XpLoading[0], 1, 2);
-            DOTweenModuleUI.DOFillAmount(XpLoading[1], 1, 2).OnComplete(() => { TelterelGamePlayUIManager.instance.SetUpdateTheLevel(); });
+            XpLoading[0].DOFillAmount(1, 2);
+            XpLoading[1].DOFillAmount(1, 2).OnComplete(() => { TelterelGamePlayUIManager.instance.SetUpdateTheLevel(); });
         }
         else
         {
@@ -39,20 +39,20 @@ public class RewardsPanelUIManager : MonoBehaviour
             xpLevelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel().ToString();
             // The fill is the progress divided by the level maximum. For example, 30 of 120 gives
             // 0.25.
-            float Value = ((float)Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() /(float)Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax())  ;
-            Debug.Log("Value :" + Value + "currentXpProgress :" + Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() + "XPLevel:" + Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax());
-            DOTweenModuleUI.DOFillAmount(XpLoading[0], Value, 1);
-            DOTweenModuleUI.DOFillAmount(XpLoading[1],Value, 1);
+            float xpFill = (float)Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() / Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax();
+            Debug.Log("Value :" + xpFill + "currentXpProgress :" + Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() + "XPLevel:" + Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax());
+            XpLoading[0].DOFillAmount(xpFill, 1);
+            XpLoading[1].DOFillAmount(xpFill, 1);
         }
 
         // Each line starts only after the previous one completes, so the order and the delays add
         // up to a fixed reveal sequence.
-        DOTweenModuleUI.DOText(TotalXp, TelterelScoreManager.instance.endGameXP.totalScore.ToString(),0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
-            DOTweenModuleUI.DOText(FlagText, TelterelScoreManager.instance.endGameXP.flagCaptured.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() =>{
-                DOTweenModuleUI.DOText(enemiesKilledText, TelterelScoreManager.instance.endGameScore.killsScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
-                    DOTweenModuleUI.DOText(GoalText, TelterelScoreManager.instance.endGameScore.goalScored.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
-                        DOTweenModuleUI.DOText(positionText, TelterelScoreManager.instance.endGameScore.positionScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
-                        DOTweenModuleUI.DOText(totalScore, TelterelScoreManager.instance.endGameScore.totalScore.ToString(), 0.5f, false, ScrambleMode.Numerals);
+        TotalXp.DOText(TelterelScoreManager.instance.endGameXP.totalScore.ToString(),0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
+            FlagText.DOText(TelterelScoreManager.instance.endGameXP.flagCaptured.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() =>{
+                enemiesKilledText.DOText(TelterelScoreManager.instance.endGameScore.killsScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
+                    GoalText.DOText(TelterelScoreManager.instance.endGameScore.goalScored.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
+                        positionText.DOText(TelterelScoreManager.instance.endGameScore.positionScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
+                        totalScore.DOText(TelterelScoreManager.instance.endGameScore.totalScore.ToString(), 0.5f, false, ScrambleMode.Numerals);
                         });
                     });
                 });
@@ -67,17 +67,17 @@ public class RewardsPanelUIManager : MonoBehaviour
     private void OnvcEnable()
     {
         xpLevelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel().ToString();
-        float Value = (float)Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() / (float)Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax();
-        Debug.Log("Value :" + Value + "currentXpProgress :" + Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() + "XPLevel:" + Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax());
-        XpLoading[0].fillAmount = Value;
-        XpLoading[1].fillAmount = Value;
+        float xpFill = (float)Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() / Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax();
+        Debug.Log("Value :" + xpFill + "currentXpProgress :" + Singleton<GlobalGameManager>.Instance.gameStateController.currentXplevelProgress() + "XPLevel:" + Singleton<GlobalGameManager>.Instance.gameStateController.getXPLevelMax());
+        XpLoading[0].fillAmount = xpFill;
+        XpLoading[1].fillAmount = xpFill;
 
-        DOTweenModuleUI.DOText(TotalXp, TelterelScoreManager.instance.endGameXP.totalScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
-            DOTweenModuleUI.DOText(FlagText, TelterelScoreManager.instance.endGameXP.flagCaptured.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
-                DOTweenModuleUI.DOText(enemiesKilledText, TelterelScoreManager.instance.endGameScore.killsScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
-                    DOTweenModuleUI.DOText(GoalText, TelterelScoreManager.instance.endGameScore.goalScored.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
-                        DOTweenModuleUI.DOText(positionText, TelterelScoreManager.instance.endGameScore.positionScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
-                            DOTweenModuleUI.DOText(totalScore, TelterelScoreManager.instance.endGameScore.totalScore.ToString(), 0.5f, false, ScrambleMode.Numerals);
+        TotalXp.DOText(TelterelScoreManager.instance.endGameXP.totalScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
+            FlagText.DOText(TelterelScoreManager.instance.endGameXP.flagCaptured.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
+                enemiesKilledText.DOText(TelterelScoreManager.instance.endGameScore.killsScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
+                    GoalText.DOText(TelterelScoreManager.instance.endGameScore.goalScored.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.2f).OnComplete(() => {
+                        positionText.DOText(TelterelScoreManager.instance.endGameScore.positionScore.ToString(), 0.5f, false, ScrambleMode.Numerals).SetDelay(0.5f).OnComplete(() => {
+                            totalScore.DOText(TelterelScoreManager.instance.endGameScore.totalScore.ToString(), 0.5f, false, ScrambleMode.Numerals);
                         });
                     });
                 });

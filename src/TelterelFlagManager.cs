@@ -34,12 +34,12 @@ public class TelterelFlagManager : MonoBehaviour
 	public void spawnFlag(bool randomPos = true)
 	{
 		SWS.PathManager flagPath = Singleton<GlobalGameManager>.Instance.isTutorialLevel ? SWS.WaypointManager.getPath((SWS.WaypointManager.Paths.Count - 1).ToString(), false) : SWS.WaypointManager.getPath("0", true);
-		Transform fp = flagPath.waypoints[Random.Range(0, flagPath.waypoints.Length)];
+		Transform spawnPoint = flagPath.waypoints[Random.Range(0, flagPath.waypoints.Length)];
 		isFlagCaught = false;
 
 		if (!randomPos)
 		{
-			fp = flagPath.waypoints[0];
+			spawnPoint = flagPath.waypoints[0];
 		}
 
 		// At most one flag exists. The old one is destroyed before its replacement is created.
@@ -47,8 +47,8 @@ public class TelterelFlagManager : MonoBehaviour
 		{
 			Destroy(currentFlag);
 		}
-		SpawningPoint = fp;
-		currentFlag = Instantiate(flagPrefab, fp.position, Quaternion.identity);
+		SpawningPoint = spawnPoint;
+		currentFlag = Instantiate(flagPrefab, spawnPoint.position, Quaternion.identity);
 		// The indicator index is the second-to-last entry, so the indicators array needs at least
 		// two items.
 		Greyman.OffScreenIndicator.instance.AddIndicator(currentFlag.transform, Greyman.OffScreenIndicator.instance.indicators.Length - 2);
@@ -66,7 +66,6 @@ public class TelterelFlagManager : MonoBehaviour
 			Greyman.OffScreenIndicator.instance.RemoveIndicator(currentFlag.transform);
 			TelterelGameManager.instance.flagCaught(isPlayer);
 			LanletraMessagingSystem.instance.showPanel("OnScreenMessageCenter", null, null, (isPlayer ? "Player" : "Enemy") + " Caught The Flag");
-			LevelModelController levelModelController = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
 		}
 	}
 

@@ -106,10 +106,10 @@ public class TelterelGameManager : MonoBehaviour
         {
             maxScore = 1;
             minNumberOfEnemies = 1;
-            var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
+            var selectedLevel = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
             // The event name uses 1-based numbers. For example, section "0" and level 2 give
             // "T_LS_B_1_L_3". int.Parse throws if the section number is not numeric.
-            LanletraAnalyticsManager.reportGeneralEvent("T_LS_B_" + (int.Parse(temp.getSectionNumber()) + 1) + "_L_" + (temp.getLevelNumber() + 1));
+            LanletraAnalyticsManager.reportGeneralEvent("T_LS_B_" + (int.Parse(selectedLevel.getSectionNumber()) + 1) + "_L_" + (selectedLevel.getLevelNumber() + 1));
 
 
             PlayerSpawnManager.instance.player.arrow.gameObject.SetActive(false);
@@ -118,10 +118,10 @@ public class TelterelGameManager : MonoBehaviour
         else
         {
             maxScore = levelModelController.getMaxScore();
-            // Assigned, so the tutorial's single rider is not added to the level's AI number.
+            // The level's own AI number; the tutorial had set it to 1.
             minNumberOfEnemies = levelModelController.getAiNumber();
-            var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
-            LanletraAnalyticsManager.reportGeneralEvent("T_LS_B_" + (int.Parse(temp.getSectionNumber()) + 1) + "_L_" + (temp.getLevelNumber() + 1));
+            var selectedLevel = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
+            LanletraAnalyticsManager.reportGeneralEvent("T_LS_B_" + (int.Parse(selectedLevel.getSectionNumber()) + 1) + "_L_" + (selectedLevel.getLevelNumber() + 1));
 
         }
 
@@ -268,7 +268,6 @@ public class TelterelGameManager : MonoBehaviour
             if (Singleton<GlobalGameManager>.Instance.isTutorialLevel)
             {
                 Singleton<SoundManager>.Instance.playSound(AudioClipName.PlayerCaughtFlag);
-                var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
 
 
                 LanletraMessagingSystem.instance.showPanel("EdgeMessageCenter", null, "TUTORIAL", "Good Job !\n You Caught The Flag!", -1, ShowAnimationType.none, delegate (bool response) {
@@ -284,7 +283,6 @@ public class TelterelGameManager : MonoBehaviour
 
                 
                 PlayerSpawnManager.instance.player.arrow.target = TelterelGoalManager.instance.currentGoal.transform;
-                var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
             }
 
             // Only the player's captures are counted. completeTutorial resets this to 0 so
@@ -302,7 +300,6 @@ public class TelterelGameManager : MonoBehaviour
             if(aiVehicle != null)
                 PlayerSpawnManager.instance.player.arrow.target = aiVehicle.transform;
 
-            var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
         }
 
         
@@ -472,7 +469,6 @@ public class TelterelGameManager : MonoBehaviour
             if(Singleton<GlobalGameManager>.Instance.isTutorialLevel)
             {
                 Singleton<SoundManager>.Instance.playSound(AudioClipName.PlayerScored);
-                var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
 
                 // The tutorial score returns early. It skips the AI reset, the flag respawn and
                 // the win check, and hands over to the UI walkthrough instead.
@@ -481,14 +477,12 @@ public class TelterelGameManager : MonoBehaviour
                 return;
             }
             Singleton<SoundManager>.Instance.playSound(AudioClipName.PlayerScored);
-            var temp2 = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
             
             playerScore++;
         }
         else
         {
             Singleton<SoundManager>.Instance.playSound(AudioClipName.AIScored);
-            var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
             
             aiScore++;
         }
@@ -516,8 +510,6 @@ public class TelterelGameManager : MonoBehaviour
 
     public void playerDeadLostAllLives()
     {
-        var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
-        
         TelterelGamePlayUIManager.instance.showGetLivesPanel();
     }
 
@@ -550,8 +542,8 @@ public class TelterelGameManager : MonoBehaviour
             isGameOver = true;
             isSuccess = false;
             Singleton<SoundManager>.Instance.playSound(AudioClipName.EnemyWon);
-            var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
-            LanletraAnalyticsManager.reportGeneralEvent("T_LC_B_" + (int.Parse(temp.getSectionNumber()) + 1) + "_L_" + (temp.getLevelNumber() + 1) + "_S");
+            var selectedLevel = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
+            LanletraAnalyticsManager.reportGeneralEvent("T_LC_B_" + (int.Parse(selectedLevel.getSectionNumber()) + 1) + "_L_" + (selectedLevel.getLevelNumber() + 1) + "_S");
 
             
             // A loss pays a tenth of the reward, using integer division. A reward of 250 gives 25,
@@ -569,9 +561,9 @@ public class TelterelGameManager : MonoBehaviour
             XpScore = levelModelController.getXpReward();
             isSuccess = true;
             Debug.Log("Checking for winnning condition:" + isGameOver + " is success " + isSuccess);
-            var temp = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
+            var selectedLevel = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
             
-            LanletraAnalyticsManager.reportGeneralEvent("T_LC_B_"  + (int.Parse(temp.getSectionNumber())+1 )  + "_L_" + (temp.getLevelNumber()+1) + "_F");
+            LanletraAnalyticsManager.reportGeneralEvent("T_LC_B_"  + (int.Parse(selectedLevel.getSectionNumber())+1 )  + "_L_" + (selectedLevel.getLevelNumber()+1) + "_F");
 
             isGameOver = true;
             Singleton<SoundManager>.Instance.playSound(AudioClipName.PlayerWon);

@@ -50,7 +50,7 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 	public string[] bossBanterSuccess = new string[]{"You cant beat us !" , "We Will Get You Soon!" , "You think you won ?" , "Your tougher than i expected" , "You will Die !"};
 	public string[] characterBanterSuccess = new string[]{"It wont happens next time." , "You were just lucky." , "You cheated !" , "one word,  - Epic Driving -" , "I need some water." , "I hate to say it, good work.","Hmm" , "Drink nitro and die." , "Im going home." , "This aint for me." , "I quit !","I love picasso", "Have you been to Italy ?","There is something really wrong with you."};
 
-	int isVehicleShowing = 0;
+	int successPopupStage = 0;
 	float timeCounter;
     
 	/// <summary>
@@ -135,8 +135,8 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 		ConsoliAds.Instance.ShowInterstitial((int)AdsType.PAUSE);
 
 
-        BikeControl[] argo = UnityEngine.Object.FindObjectsOfType< BikeControl >();
-        foreach (var item in argo)
+        BikeControl[] bikes = UnityEngine.Object.FindObjectsOfType< BikeControl >();
+        foreach (var item in bikes)
         {
             item.TurnOffSound();
         }
@@ -160,7 +160,7 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 	/// <summary>
 	/// True until the "Rated" key exists, which only rateUsYesPressed writes.
 	/// </summary>
-	bool checkAndShowRatePanel(){
+	bool shouldShowRatePanel(){
 		
 		if(!PlayerPrefs.HasKey("Rated")){
 			
@@ -180,20 +180,20 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
         if (gameSuccessPanel.activeSelf)
             return;
         gameSuccessPanel.SetActive(true);
-        RewardsPanelUIManager m = gameSuccessPanel.GetComponentInChildren<RewardsPanelUIManager>();
+        RewardsPanelUIManager rewardsPanel = gameSuccessPanel.GetComponentInChildren<RewardsPanelUIManager>();
          // The XP level is read before and after UpdateScoresAndXP, so the rewards panel can
          // compare the two and detect a level-up.
-         int currentLeveItr = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel();
+         int xpLevelBefore = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel();
          TelterelGameManager.instance.UpdateScoresAndXP();
-         int currenLevelItr2 = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel();
-         m.UpodateUI(currentLeveItr, currenLevelItr2);
+         int xpLevelAfter = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel();
+         rewardsPanel.UpodateUI(xpLevelBefore, xpLevelAfter);
 
             string currentBossThumb = Singleton<GlobalGameManager>.Instance.sectionFactory.getBossThumbForSection(TelterelGameManager.instance.levelModelController.getSectionNumber());
 		// Once this section is won, the boss thumbnail moves to the next section, numbered as the
 		// current section plus one.
 		if(Singleton<GlobalGameManager>.Instance.sectionFactory.isWon(TelterelGameManager.instance.levelModelController.getSectionNumber())){
-                int nextTime = int.Parse(TelterelGameManager.instance.levelModelController.getSectionNumber()) + 1;
-                currentBossThumb = Singleton<GlobalGameManager>.Instance.sectionFactory.getBossThumbForSection(nextTime.ToString());
+                int nextSectionNumber = int.Parse(TelterelGameManager.instance.levelModelController.getSectionNumber()) + 1;
+                currentBossThumb = Singleton<GlobalGameManager>.Instance.sectionFactory.getBossThumbForSection(nextSectionNumber.ToString());
 		}
 	}
 
@@ -208,19 +208,19 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
         Time.timeScale = 1;
 
         livesPanel.SetActive(false);
-        string okayMessages = ( isSuccess ? "Congratulations ! \n You Won The Game. " : "You Lost \n Better Luck Next Time !" );
+        string resultMessage = ( isSuccess ? "Congratulations ! \n You Won The Game. " : "You Lost \n Better Luck Next Time !" );
         Greyman.OffScreenIndicator.instance.canvas.SetActive( false );
 
         // Regular levels wait for the player to dismiss a message; the tutorial goes straight to
         // its end panels and is marked complete.
-        if ( Singleton< GlobalGameManager >.Instance.isTutorialLevel == false )
+        if ( !Singleton< GlobalGameManager >.Instance.isTutorialLevel )
         {
-            LanletraMessagingSystem.instance.showPanelWithFallBack( "Panel_Ok_Cross", null, "GAME FINISHED", okayMessages, - 1, ShowAnimationType.none, (bool result) => {
+            LanletraMessagingSystem.instance.showPanelWithFallBack( "Panel_Ok_Cross", null, "GAME FINISHED", resultMessage, - 1, ShowAnimationType.none, (bool result) => {
 				if (isSuccess) {
-					if (checkAndShowRatePanel () == true) {
+					if (shouldShowRatePanel ()) {
 						rateUsPanel.SetActive (true);
 					} else {
-						if (Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded () == false) {
+						if (!Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded ()) {
 							showLevelEndBanterPanel (isSuccess);
 						}
 						else 
@@ -235,7 +235,7 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
         }
         else
         {
-            if (Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded() == false)
+            if (!Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded())
             {
                 showLevelEndBanterPanel(isSuccess);
                 print("worked1");
@@ -248,7 +248,7 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
                 Sparkles.SetActive(true);
                 // State 1 makes the next success-home press close the XP popup and try a vehicle
                 // unlock.
-                isVehicleShowing = 1;
+                successPopupStage = 1;
             }
             Singleton<GlobalGameManager>.Instance.tutorialCompleted();
         }
@@ -263,7 +263,7 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 	{
 		XpLevelText.text = Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentXPLevel() + "";
 		xplevelPopup.SetActive(true);
-        isVehicleShowing = 1;
+        successPopupStage = 1;
         Sparkles.SetActive(true);
 	}
 	//Method called when health runs out.
@@ -288,8 +288,6 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 		}else Time.timeScale = 1;
 
 		livesPanel.SetActive(false);
-		LevelModelController levelModelController = Singleton<GlobalGameManager>.Instance.levelFactory.
-		                                                getLevelControllerByKey( Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
 		LanletraAnalyticsManager.reportGeneralEvent("T_RW_Get_Lives");
 		// Three lives go to both the saved state and the live player, so the two stay equal.
 		Singleton<GlobalGameManager>.Instance.gameStateController.addToCurrentLives(3);                                             
@@ -314,8 +312,6 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 			if(!instance.isPaused()) Time.timeScale = 1;
 			}else Time.timeScale = 1;
 			livesPanel.SetActive(false);
-			LevelModelController levelModelController = Singleton<GlobalGameManager>.Instance.levelFactory.
-		                                                getLevelControllerByKey( Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
 			TelterelGameManager.instance.player.GetComponent<TelterelPlayerScript>().respawn();
            if(ConsoliAds.Instance.IsRewardedVideoAvailable ((int)AdsType.MUAD_LIVES))
             {
@@ -373,10 +369,10 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 	///GameSuccess panel reated methods
 
 	public void successHomeButtonPressed(){
-        if(isVehicleShowing==1)
+        if(successPopupStage==1)
         {
             Debug.Log("Here if vehicle is 1");
-            isVehicleShowing = 2;
+            successPopupStage = 2;
             xplevelPopup.SetActive(false);
             // With no vehicle unlocked, the state jumps to 3 so the next press leaves the scene.
             if (VehicleUIUnlockingManager.instance.UnlockThisVehicle())
@@ -389,15 +385,15 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
             {
                 Debug.Log("Here if vehicle locked ");
                 showLevelEndBanterPanel(true);
-                isVehicleShowing = 3;
+                successPopupStage = 3;
                 Sparkles.SetActive(false);
             }
 
 
         }
-      else  if (isVehicleShowing == 2)
+      else  if (successPopupStage == 2)
         {
-            isVehicleShowing = isVehicleShowing + 1;
+            successPopupStage = successPopupStage + 1;
             Sparkles.SetActive(true);
 
 
@@ -444,16 +440,16 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
         Application.OpenURL("market://details?id=com.example.racinggame");
 		LanletraAnalyticsManager.reportGeneralEvent("T_UI_Rate-US_Pressed");
 		rateUsPanel.SetActive(false);
-		if (Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded() == false) {
+		if (!Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded()) {
 			Debug.Log("Rate US If:" + TelterelGameManager.instance.isSuccess);
 			showLevelEndBanterPanel(TelterelGameManager.instance.isSuccess);
 		}
 		else 
 		{
 			Debug.Log("Rate US else:" + TelterelGameManager.instance.isSuccess);
-            isVehicleShowing =isVehicleShowing+ 1;
+            successPopupStage =successPopupStage+ 1;
 		}
-		// Setting this key makes checkAndShowRatePanel return false from then on.
+		// Setting this key makes shouldShowRatePanel return false from then on.
 		PlayerPrefs.SetInt("Rated",1);
 		showLevelEndBanterPanel(TelterelGameManager.instance.isSuccess);
 	}
@@ -461,14 +457,14 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 
 	public void rateUsNoPressed(){
 		rateUsPanel.SetActive(false);
-		if (Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded() == false) {
+		if (!Singleton<GlobalGameManager>.Instance.gameStateController.isXpLevelUpgraded()) {
 			showLevelEndBanterPanel(TelterelGameManager.instance.isSuccess);
 			Debug.Log("Rate US no if:" + TelterelGameManager.instance.isSuccess);
 		}
 		else 
 		{
 			Debug.Log("Rate US no else:" + TelterelGameManager.instance.isSuccess);
-            isVehicleShowing =isVehicleShowing+ 1;
+            successPopupStage =successPopupStage+ 1;
 		}
 		showLevelEndBanterPanel(TelterelGameManager.instance.isSuccess);
 	}
@@ -498,6 +494,6 @@ public class TelterelGamePlayUIManager :MonoBehaviour {
 			LanletraAnalyticsManager.reportGeneralEvent("T_No_Ads_LC");
 		}
 
-		 IAPPlugin.BuyProduct(   IAPPlugin.instance.skuListAndroid[0].ToString());
+		 IAPPlugin.BuyProduct(   IAPPlugin.instance.skuListAndroid[0]);
 	}
 }

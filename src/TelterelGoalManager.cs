@@ -41,7 +41,7 @@ public class TelterelGoalManager : MonoBehaviour {
 				}
 			}
 		
-			currentGoal = Instantiate(goalPrefab , positionOfPoint.position ,  Quaternion.identity ) as GameObject;
+			currentGoal = Instantiate(goalPrefab , positionOfPoint.position ,  Quaternion.identity );
 			// The goal uses the indicator style third from the end of the list.
 			Greyman.OffScreenIndicator.instance.AddIndicator(currentGoal.transform,Greyman.OffScreenIndicator.instance.indicators.Length-3);
 
@@ -62,7 +62,6 @@ public class TelterelGoalManager : MonoBehaviour {
 		                        null , null , (isPlayer ? "Player" : "Enemy")+" Scored Goal" , 2, ShowAnimationType.none);
 
 		
-		//calC: SCORING UPdatin dhere
 		TelterelGameManager.instance.goalCaught( isPlayer);
 
 		

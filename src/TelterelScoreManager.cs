@@ -37,7 +37,6 @@ public class TelterelScoreManager : MonoBehaviour {
     int flagXpMultiplier = 10;
     int killsXpMultiplier = 20;
     int goalXpMultiplier = 30;
-	//calC: SCORING starts here
     void Awake()
     {
         instance = this;
