@@ -35,25 +35,25 @@ public class PlayerSpawnManager : MonoBehaviour {
     }
 	public void spawnThePlayer()
 	{
-        string currentPlayer =  GlobalGameManager.Instance.gameStateController.getEquippedCarKey();
+        string carKey =  GlobalGameManager.Instance.gameStateController.getEquippedCarKey();
 
         // The prefab is loaded by equipped car key from Resources/Players. A key with no prefab
         // makes Instantiate throw.
-        GameObject tempPlayer = Instantiate(Resources.Load("Players/" + currentPlayer, typeof(GameObject))
+        GameObject playerObject = Instantiate(Resources.Load("Players/" + carKey, typeof(GameObject))
                          as GameObject);
-        Debug.Log("Player:"+currentPlayer+"Is anything avaliable:"+tempPlayer);
+        Debug.Log("Player:"+carKey+"Is anything avaliable:"+playerObject);
         int bikeSelected = GlobalGameManager.Instance.gameStateController.getEquippedCarIndex();
         // The skin path is BikesTex/Textures/<car index>/<skin index>. The same texture doubles as
         // the emission map when the material has _EMISSION enabled.
-        tempPlayer.GetComponent<MatHandler>().MyMaterials.mainTexture = Resources.Load("BikesTex/Textures/"+bikeSelected+"/"+GlobalGameManager.Instance.gameStateController.getEquippedSkinIndex(currentPlayer), typeof(Texture2D))
+        playerObject.GetComponent<MatHandler>().MyMaterials.mainTexture = Resources.Load("BikesTex/Textures/"+bikeSelected+"/"+GlobalGameManager.Instance.gameStateController.getEquippedSkinIndex(carKey), typeof(Texture2D))
                          as Texture2D;
-        if (tempPlayer.GetComponent<MatHandler>().MyMaterials.IsKeywordEnabled("_EMISSION"))
+        if (playerObject.GetComponent<MatHandler>().MyMaterials.IsKeywordEnabled("_EMISSION"))
         {
-        tempPlayer.GetComponent<MatHandler>().MyMaterials.SetTexture("_EmissionMap", Resources.Load("BikesTex/Textures/" + bikeSelected + "/" + GlobalGameManager.Instance.gameStateController.getEquippedSkinIndex(currentPlayer), typeof(Texture2D))
+        playerObject.GetComponent<MatHandler>().MyMaterials.SetTexture("_EmissionMap", Resources.Load("BikesTex/Textures/" + bikeSelected + "/" + GlobalGameManager.Instance.gameStateController.getEquippedSkinIndex(carKey), typeof(Texture2D))
                          as Texture2D);
         }
-        tempPlayer.transform.position = WaypointManager.getPath("0").GetPathPoints()[0];
-        player = tempPlayer.GetComponent<TelterelPlayerScript>();
+        playerObject.transform.position = WaypointManager.getPath("0").GetPathPoints()[0];
+        player = playerObject.GetComponent<TelterelPlayerScript>();
 
 
         int playerSelected = GlobalGameManager.Instance.gameStateController.getEquippedPlayerIndex();

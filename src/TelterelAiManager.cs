@@ -47,30 +47,30 @@ public class TelterelAiManager : MonoBehaviour
 
 	}
 
-	public void spawnAiForLevel(int lvl = 5)
+	public void spawnAiForLevel(int enemyCount = 5)
 	{
-		StartCoroutine(WaitspawnAiForLevel(lvl));
+		StartCoroutine(WaitspawnAiForLevel(enemyCount));
 	}
 
-	public IEnumerator WaitspawnAiForLevel(int lvl = 5)
+	public IEnumerator WaitspawnAiForLevel(int enemyCount = 5)
 	{
 		playerScript = TelterelGameManager.instance.player.GetComponent<TelterelPlayerScript>();
 		previousNumberOfPlayerLives = playerScript.livesRemaining;
 		// The sound check loop starts once per call here, so calling this more than once runs
 		// parallel loops.
-		StartCoroutine(aiSoundStuff());
+		StartCoroutine(killSoundLoop());
 
-		for (int i = 0; i < lvl; i++)
+		for (int i = 0; i < enemyCount; i++)
 		{
 			spawnAi(true);
-			// Vehicles spawn one per second. For example, lvl 5 fills the arena over five seconds.
+			// Vehicles spawn one per second. For example, enemyCount 5 fills the arena over five seconds.
 			yield return new WaitForSeconds(1f);
 		}
 	}
 
 	public void resetAllAi()
 	{
-		WaitForReset();
+		resetAllAiNow();
 	}
 
 	public void StopAllAI()
@@ -80,12 +80,12 @@ public class TelterelAiManager : MonoBehaviour
         foreach (TelterelAiVehicle ai in allSpawnedVehicles) {
 			ai.gameObject.SetActive(false);
 		}
-	   StartCoroutine(ResetallAI());
+	   StartCoroutine(showAndResetAllAiAfterDelay());
 	}
 	/// <summary>
 	/// Vehicles stay hidden for two seconds before they are shown again and reset.
 	/// </summary>
-	private IEnumerator ResetallAI()
+	private IEnumerator showAndResetAllAiAfterDelay()
     {
 		yield return new WaitForSeconds(2.0f);
 		foreach (TelterelAiVehicle ai in allSpawnedVehicles) {
@@ -93,12 +93,12 @@ public class TelterelAiManager : MonoBehaviour
 			StartCoroutine(ai.resetAi());
 		}
 	}
-	private void WaitForReset()
+	private void resetAllAiNow()
 	{
 		if (!TelterelGameManager.instance.isGameOver)
 		{
 			foreach (TelterelAiVehicle ai in allSpawnedVehicles) {
-				if ((bool)ai)
+				if (ai)
 				{
 					// Stops the rider's death sequence and state loop; resetAi starts the loop again.
 					ai.StopAllCoroutines();
@@ -131,18 +131,18 @@ public class TelterelAiManager : MonoBehaviour
 		}
 	}
 
-	public void spawnAi(bool onWp = true)
+	public void spawnAi(bool onWaypoints = true)
 	{
 		// The tutorial uses the last registered path and normal play uses path "0", so both paths
 		// must exist.
 		PathManager aiPath = Singleton<GlobalGameManager>.Instance.isTutorialLevel ? WaypointManager.getPath((WaypointManager.Paths.Count - 1).ToString(), false) : WaypointManager.getPath("0",true);
-		Transform fp = aiPath.waypoints[Random.Range(0, aiPath.waypoints.Length)];
-		GameObject aiGO = Instantiate(aiPrefab, fp.position, (Quaternion.identity));
+		Transform spawnPoint = aiPath.waypoints[Random.Range(0, aiPath.waypoints.Length)];
+		GameObject aiGO = Instantiate(aiPrefab, spawnPoint.position, Quaternion.identity);
 		TelterelAiVehicle ai = aiGO.GetComponent<TelterelAiVehicle>();
 		ai.canvas.worldCamera = PlayerSpawnManager.instance.bikeCamera.GetComponent<Camera>();
 		allSpawnedVehicles.Add(ai);
 
-		if (onWp)
+		if (onWaypoints)
 		{
 			ai.currentState = AIState.Waypoints;
 		}
@@ -166,7 +166,7 @@ public class TelterelAiManager : MonoBehaviour
 	/// Every three seconds this counts new deaths. The streak grows only if the player lost no
 	/// lives, and it resets to zero otherwise.
 	/// </summary>
-	private IEnumerator aiSoundStuff()
+	private IEnumerator killSoundLoop()
 	{
 		int initialDeadCounter = getTotalDeadAi();
 		yield return new WaitForSeconds(3f);
@@ -190,7 +190,7 @@ public class TelterelAiManager : MonoBehaviour
 		// The multi-kill sound uses only this window's kills, whatever the streak is.
 		doAppropriateSound(getTotalDeadAi() - initialDeadCounter);
 		// The loop restarts itself with no exit condition, so it runs as long as this object does.
-		StartCoroutine(aiSoundStuff());
+		StartCoroutine(killSoundLoop());
 	}
 
 	private int getTotalDeadAi()

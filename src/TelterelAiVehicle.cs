@@ -28,7 +28,7 @@ public class TelterelAiVehicle : MonoBehaviour
     private Rigidbody rb;
 
 
-    private TrailAndColliderScript tlc;
+    private TrailAndColliderScript trailAndCollider;
 
     public Canvas canvas;
 
@@ -84,8 +84,8 @@ public class TelterelAiVehicle : MonoBehaviour
 
         navMove = GetComponent<navMove>();
         rb = GetComponent<Rigidbody>();
-        tlc = GetComponentInChildren<TrailAndColliderScript>();
-        tlc.aiVehicle = this;
+        trailAndCollider = GetComponentInChildren<TrailAndColliderScript>();
+        trailAndCollider.aiVehicle = this;
 
         if (Singleton<GlobalGameManager>.Instance.isTutorialLevel)
         {
@@ -112,7 +112,7 @@ public class TelterelAiVehicle : MonoBehaviour
 
         // Loads one of nine avatar textures (indices 0 to 8, since the max is exclusive) and
         // reuses the existing sprite's rect and pivot.
-        thumbImage.sprite = Sprite.Create(Resources.Load("Avatars/" + Random.Range(0, 9) + "", typeof(Texture2D)) as Texture2D, thumbImage.sprite.rect, thumbImage.sprite.pivot);
+        thumbImage.sprite = Sprite.Create(Resources.Load("Avatars/" + Random.Range(0, 9), typeof(Texture2D)) as Texture2D, thumbImage.sprite.rect, thumbImage.sprite.pivot);
 
         nameText.text =  names[Random.Range(0, names.Length)];
 
@@ -234,7 +234,7 @@ public class TelterelAiVehicle : MonoBehaviour
             }
 
             currentState = AIState.Dead;
-            tlc.stopDrawingTrails(true);
+            trailAndCollider.stopDrawingTrails(true);
             stopAiAgent();
 
             navMeshAgent.enabled = false;
@@ -251,13 +251,6 @@ public class TelterelAiVehicle : MonoBehaviour
             LanletraMessagingSystem.instance.showPanel("OnScreenMessageCenterGreen", null, null, "Enemy Destroyed", 2, ShowAnimationType.none, null, 0, false);
 
             TelterelAiManager.instance.aiDied();
-
-
-            LevelModelController currentLevelModelController = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(
-                Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
-
-         
-
         }
     }
 
@@ -356,7 +349,7 @@ public class TelterelAiVehicle : MonoBehaviour
                     navMove.moveToPath = true;
                     navMove.startPoint = Random.Range(0, currentPath.waypoints.Length);
                     navMove.SetPath(currentPath);
-                    tlc.stopDrawingTrails();
+                    trailAndCollider.stopDrawingTrails();
                     break;
                 }
             case AIState.ChasingPlayer:
@@ -367,7 +360,7 @@ public class TelterelAiVehicle : MonoBehaviour
                         navMeshAgent.destination = TelterelGameManager.instance.player.transform.position;
                         navMeshAgent.isStopped = false;
                     }
-                    tlc.stopDrawingTrails();
+                    trailAndCollider.stopDrawingTrails();
                     break;
                 }
             case AIState.ChasingFlag:
@@ -379,7 +372,7 @@ public class TelterelAiVehicle : MonoBehaviour
                         navMeshAgent.isStopped = false;
                     }
 
-                    tlc.stopDrawingTrails();
+                    trailAndCollider.stopDrawingTrails();
                     break;
                 }
 
@@ -391,19 +384,19 @@ public class TelterelAiVehicle : MonoBehaviour
                         navMeshAgent.destination = TelterelGoalManager.instance.currentGoal.transform.position;
                         navMeshAgent.isStopped = false;
                     }
-                    tlc.stopDrawingTrails();
+                    trailAndCollider.stopDrawingTrails();
                     break;
                 }
 
             case AIState.Dead:
                 {
-                    tlc.stopDrawingTrails(true);
+                    trailAndCollider.stopDrawingTrails(true);
                     break;
                 }
             case AIState.Idle:
                 {
                     stopAiAgent();
-                    tlc.stopDrawingTrails();
+                    trailAndCollider.stopDrawingTrails();
                     break;
                 }
         }

@@ -40,7 +40,7 @@ public class TelterelPlayerScript : MonoBehaviour {
 
     public float initialNitro;
 
-    private TrailAndColliderScript tlc;
+    private TrailAndColliderScript trailAndCollider;
 
     private Rigidbody rb;
     public LookAtScript arrow;
@@ -51,7 +51,7 @@ public class TelterelPlayerScript : MonoBehaviour {
 
     void Awake()
     {
-        tlc = GetComponentInChildren<TrailAndColliderScript>();
+        trailAndCollider = GetComponentInChildren<TrailAndColliderScript>();
         // Starting lives come from the equipped vehicle's model.
         livesRemaining = Singleton<GlobalGameManager>.Instance.carFactory.getCarModelControllerForKey(Singleton<GlobalGameManager>.Instance.gameStateController.getEquippedCarKey()).carModel.lives;
 
@@ -74,7 +74,7 @@ public class TelterelPlayerScript : MonoBehaviour {
 
     void OnEnable()
     {
-        tlc.stopDrawingTrails();
+        trailAndCollider.stopDrawingTrails();
     }
 	
 
@@ -185,7 +185,7 @@ public class TelterelPlayerScript : MonoBehaviour {
     {
         Singleton<SoundManager>.Instance.playSound(AudioClipName.PlayerDead);
 
-        tlc.stopDrawingTrails(true);
+        trailAndCollider.stopDrawingTrails(true);
         yield return null;
         giveArtificialPushOnDeath();
         yield return new WaitForSeconds(2);
@@ -200,8 +200,6 @@ public class TelterelPlayerScript : MonoBehaviour {
         }
         else
         {
-            LevelModelController currentLevelModelController = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelControllerByKey(
-             Singleton<GlobalGameManager>.Instance.gameStateController.getCurrentlySelectedLevel());
             livesRemaining--;
             Singleton<GlobalGameManager>.Instance.gameStateController.addToCurrentLives(-1);
             LanletraMessagingSystem.instance.showPanel("EdgeMessageTopRed", null, null, "Player Died. " + livesRemaining + " Lives Remaining", 2, ShowAnimationType.none, null, 0, false);
@@ -232,7 +230,7 @@ public class TelterelPlayerScript : MonoBehaviour {
     {
         isDead = false;
         flagObject.SetActive(false);
-        tlc.stopDrawingTrails();
+        trailAndCollider.stopDrawingTrails();
         Vector3[] pointsOfPath = WaypointManager.getPath("0").GetPathPoints();
 
         transform.rotation = Quaternion.Euler(Vector3.zero);
@@ -252,7 +250,7 @@ public class TelterelPlayerScript : MonoBehaviour {
     void setPlayerInvulnerable(float time)
     {
         isInvulnerable = true;
-        StartCoroutine(cooldDownInvulnerable(time));
+        StartCoroutine(coolDownInvulnerable(time));
         InvokeRepeating("toggleInvulnerableParticle", 0.5f, 0.5f);
     }
 
@@ -262,7 +260,7 @@ public class TelterelPlayerScript : MonoBehaviour {
     }
 
 
-    IEnumerator cooldDownInvulnerable(float time)
+    IEnumerator coolDownInvulnerable(float time)
     {
 
         yield return new WaitForSeconds(time);

@@ -9,42 +9,42 @@ public class TrailAndColliderScript : MonoBehaviour {
 	public bool drawTrail;
 	public float colliderWaitTime;
 	public float colliderLifeTime;
-	Vector3 oldPosition;
+	Vector3 lastPlacedPosition;
 	public TelterelAiVehicle aiVehicle;
 	List<Transform> colliderPool = new List<Transform>();
 	public string layerMask = "Player";
 	Rigidbody rb;
 	public GameObject trailColliderContaner;
-	Vector3 thisRbVelocity;
+	Vector3 frameVelocity;
 
 	public bool shoulDraw = true;
 
 	void OnEnable(){
 		StartCoroutine (TrailAndColliderCoroutine ());
 		rb = GetComponentInParent<Rigidbody>();
-		oldPos = transform.position;
+		lastFramePosition = transform.position;
 		drawTrail = true;
 	}
 
-	Vector3 oldPos,newPos;
-	Vector3 media;
+	Vector3 lastFramePosition,currentPosition;
+	Vector3 frameDisplacement;
 	/// <summary>
 	/// Speed comes from the frame-to-frame movement; above 4 units per second the trail is drawn.
 	/// </summary>
 	void LateUpdate(){
-		newPos = transform.position;
-		media = (newPos - oldPos);
-		thisRbVelocity = (media)/Time.deltaTime;
+		currentPosition = transform.position;
+		frameDisplacement = (currentPosition - lastFramePosition);
+		frameVelocity = (frameDisplacement)/Time.deltaTime;
 
-		if(thisRbVelocity.magnitude > 4.0f)
+		if(frameVelocity.magnitude > 4.0f)
 			{
 			drawTrail = true;
 		}else{
 			drawTrail = false;
 		}
 		
-		oldPos = newPos;// updating the value next frame
-		newPos = transform.position ;
+		lastFramePosition = currentPosition;// updating the value next frame
+		currentPosition = transform.position ;
 	}
 
 
@@ -52,16 +52,16 @@ public class TrailAndColliderScript : MonoBehaviour {
 	/// <summary>
 	/// Passing true stops the trail and hides the container and its blocks.
 	/// </summary>
-	public void stopDrawingTrails(bool shouldDraw = false){
+	public void stopDrawingTrails(bool hide = false){
 		print ("null container found");
 
-		drawTrail =  !shouldDraw;
+		drawTrail =  !hide;
 
 		if(trailColliderContaner != null){
-            trailColliderContaner.SetActive(!shouldDraw);
+            trailColliderContaner.SetActive(!hide);
 
 		foreach (Transform child in trailColliderContaner.GetComponentsOnlyInChildren<Transform>()) {
-				if(!shouldDraw){
+				if(!hide){
 					child.gameObject.SetActive(false);
 				}
 		}
@@ -105,30 +105,30 @@ public class TrailAndColliderScript : MonoBehaviour {
 	/// <summary>
 	/// 100 blocks, built inactive; the layer is named by layerMask.
 	/// </summary>
-	void CreateColliderPool(Transform parentobj){
+	void CreateColliderPool(Transform parent){
 		for (int i = 0; i < 100; i++) {
-			GameObject container = new GameObject("TrailColliderBlock");
-			BoxCollider boxCollider = container.AddComponent(typeof(BoxCollider)) as BoxCollider;
-			container.tag = "TrailCollider";
+			GameObject block = new GameObject("TrailColliderBlock");
+			block.AddComponent<BoxCollider>();
+			block.tag = "TrailCollider";
 			
-			SmallTrailBlock smallTrailBlock = container.AddComponent(typeof(SmallTrailBlock)) as SmallTrailBlock;
+			SmallTrailBlock smallTrailBlock = block.AddComponent<SmallTrailBlock>();
 			smallTrailBlock.telterelAiVehicle = aiVehicle;
-			container.transform.parent = parentobj;
-			container.SetActive(false);
+			block.transform.parent = parent;
+			block.SetActive(false);
 
 
-			TrailCollider trailCollider = container.AddComponent<TrailCollider>();
-			container.layer =  LayerMask.NameToLayer(layerMask);
-			colliderPool.Add(container.transform);
+			block.AddComponent<TrailCollider>();
+			block.layer =  LayerMask.NameToLayer(layerMask);
+			colliderPool.Add(block.transform);
 		}
 	}
 
 	
 	/// <summary>
-	/// Uses the first inactive block; when all 100 are active, nothing is placed but oldPosition
-	/// still moves.
+	/// Uses the first inactive block; when all 100 are active, nothing is placed but
+	/// lastPlacedPosition still moves.
 	/// </summary>
-	public void PlaceCollider(Vector3 pos, Vector3 roataionAngles){
+	public void PlaceCollider(Vector3 pos, Vector3 rotationAngles){
 		
 		for (int i = 0; i < colliderPool.Count; i++) {
 			if(colliderPool[i].gameObject.activeSelf)
@@ -141,15 +141,15 @@ public class TrailAndColliderScript : MonoBehaviour {
 
 			colliderPool[i].gameObject.SetActive(true);
 			
-			colliderPool[i].rotation = Quaternion.Euler(roataionAngles);
+			colliderPool[i].rotation = Quaternion.Euler(rotationAngles);
 			// Block length is the gap to the last placed point, clamped from 0 to 4.
-			colliderPool[i].transform.localScale = new Vector3(.1f ,  1.4f  , Mathf.Clamp(Vector3.Distance(pos ,oldPosition)  , 0  , 4) );
+			colliderPool[i].transform.localScale = new Vector3(.1f ,  1.4f  , Mathf.Clamp(Vector3.Distance(pos ,lastPlacedPosition)  , 0  , 4) );
 			// Lowers the block by half its collider height so it sits on the ground.
 			colliderPool[i].position = pos - colliderPool[i].GetComponent<BoxCollider>().size.y / 2* Vector3.up;
 			break;
 		}
 		
-		oldPosition = pos;
+		lastPlacedPosition = pos;
 		
 		
 	}
