@@ -14,7 +14,7 @@ using UnityEngine.Video;
 public static class MenuScenes
 {
     // As StaticData.plist holds them: bikes, riders, skins per bike or rider, levels.
-    const int Bikes = 3, Riders = 2, Skins = 3, Levels = 5;
+    internal const int Bikes = 3, Riders = 2, Skins = 3, Levels = 5;
 
     public static void Register()
     {

@@ -25,7 +25,7 @@ public static class RaceScene
 
     public static void Register()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < MenuScenes.Bikes; i++)
         {
             string key = "Bike_" + i;
             Engine.AddResource("Players/" + key, Engine.Prefab(() => Player(key)));
@@ -62,7 +62,7 @@ public static class RaceScene
         player.boostParticle = Build.Obj("BoostParticle", root.transform, false);
         player.flagObject = Build.Obj("CarriedFlag", root.transform, false);
         player.headFollow = Build.Obj("HeadFollow", root.transform);
-        player.riders = new GameObject[2];
+        player.riders = new GameObject[MenuScenes.Riders];
         for (int i = 0; i < player.riders.Length; i++)
         {
             player.riders[i] = Build.Obj("Rider_" + i, root.transform, false);

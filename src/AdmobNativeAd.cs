@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 
 [RequireComponent(typeof(CanvasRenderer))]
@@ -28,7 +27,7 @@ public class AdmobNativeAd : MonoBehaviour
     void SetupEvents()
     {
 
-        ConsoliAds.onConsoliAdsInitializationSuccess += new Action( onConsoliAdsInitialization );
+        ConsoliAds.onConsoliAdsInitializationSuccess += onConsoliAdsInitialization;
     }
 
     void Update()
@@ -42,7 +41,7 @@ public class AdmobNativeAd : MonoBehaviour
 
     void OnDestroy()
     {
-        ConsoliAds.onConsoliAdsInitializationSuccess -= new Action( onConsoliAdsInitialization );
+        ConsoliAds.onConsoliAdsInitializationSuccess -= onConsoliAdsInitialization;
         Debug.Log("NativeAdTest was destroyed!");
     }
 

@@ -42,7 +42,6 @@ public class ArenaSelectionPanelHandler : MonoBehaviour,IUIPanelInterface
         Singleton<PermenentUIPanelHandler>.Instance.hud.backButton.SetActive(true);
         Singleton<PermenentUIPanelHandler>.Instance.hud.removeAds.SetActive(false);
 
-        string nameForUnLocking = Singleton<GlobalGameManager>.Instance.levelFactory.isThereALevelThatCanBeBought();
 
 
     }
@@ -52,8 +51,7 @@ public class ArenaSelectionPanelHandler : MonoBehaviour,IUIPanelInterface
 
         for (int i = 0; i < Singleton<GlobalGameManager>.Instance.levelFactory.allLevelModelControllers.Count; i++)
         {
-            GameObject go = Instantiate(cellPrefab, scrollRect.content.transform);
-            ArenaSelectionUICell arenaCell = go.GetComponent<ArenaSelectionUICell>();
+            ArenaSelectionUICell arenaCell = Instantiate(cellPrefab, scrollRect.content.transform).GetComponent<ArenaSelectionUICell>();
 
             // Cells use section 0 and indices 0 to count−1 of the level list.
             arenaCell.levelKey = Singleton<GlobalGameManager>.Instance.levelFactory.getLevelBySectionAndLevelNumber(0, i).getKey();
@@ -84,10 +82,10 @@ public class ArenaSelectionPanelHandler : MonoBehaviour,IUIPanelInterface
         {
             string levelName = Singleton<GlobalGameManager>.Instance.levelFactory.allLevelModelControllers[levelKey].getLevelName();
 
-            LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "Lucky Chance", "You will be shown ads to unlock \n'" + levelName + "'", -1, ShowAnimationType.none, (obj) =>
+            LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "Lucky Chance", "You will be shown ads to unlock \n'" + levelName + "'", -1, ShowAnimationType.none, (accepted) =>
             {
 
-                if (obj)
+                if (accepted)
                 {
                     // The level unlocks once the video has been shown.
                     System.Action unlock = null;
@@ -110,7 +108,6 @@ public class ArenaSelectionPanelHandler : MonoBehaviour,IUIPanelInterface
         else
         {
             LanletraMessagingSystem.instance.showPanel("Panel_Ok_Cross", null, "NETWORK ERROR", "No Ads Available \nCheck your network.", -1, ShowAnimationType.none, null, 0, false);
-            return;
         }
 
 

@@ -46,7 +46,7 @@ public class ArenaSelectionUICell : MonoBehaviour {
 	{
 		// The tween is rewound without playing, so the cell starts from its first pose when shown
 		// again.
-		ShortcutExtensions.DORewind(tweenAnimation, false);
+		tweenAnimation.DORewind(false);
 	}
 
 

@@ -91,8 +91,8 @@ public class FacebookNativeAd : MonoBehaviour
     /// <summary>
     /// Callback invoked when facebook native ad loads
     /// </summary>
-    /// <param name="type">the Network name whose ad got loaded</param>
-    private void AfterAdsAction(AdNetworkName type)
+    /// <param name="network">the Network name whose ad got loaded</param>
+    private void AfterAdsAction(AdNetworkName network)
     {
         // The call-to-action and sponsored label appear only after a load. bg must carry an Image,
         // which is dimmed to half alpha, e.g. an opaque white becomes (1,1,1,0.5).

@@ -96,27 +96,27 @@ public static class LanletraAnalyticsManager
     public static void reportGeneralEvent(string generalEventString)
     {
         // Events sent before Firebase is marked ready are lost.
-        if (LanletraAnalyticsManager.isFirebaseReady)
-            Firebase.Analytics.FirebaseAnalytics.LogEvent(generalEventString);
+        if (isFirebaseReady)
+            FirebaseAnalytics.LogEvent(generalEventString);
     }
 
 
     public static void reportGeneralEvent(string generalEventString,string ParameterName,string Parameter)
     {
-        if (LanletraAnalyticsManager.isFirebaseReady)
-            Firebase.Analytics.FirebaseAnalytics.LogEvent(generalEventString, ParameterName, Parameter);
+        if (isFirebaseReady)
+            FirebaseAnalytics.LogEvent(generalEventString, ParameterName, Parameter);
     }
 
     public static void reportGeneralEvent(string generalEventString, string ParameterName, float Parameter)
     {
-        if (LanletraAnalyticsManager.isFirebaseReady)
-            Firebase.Analytics.FirebaseAnalytics.LogEvent(generalEventString, ParameterName, Parameter);
+        if (isFirebaseReady)
+            FirebaseAnalytics.LogEvent(generalEventString, ParameterName, Parameter);
     }
 
     public static void reportGeneralEvent(string generalEventString, string ParameterName, int Parameter)
     {
-        if (LanletraAnalyticsManager.isFirebaseReady)
-            Firebase.Analytics.FirebaseAnalytics.LogEvent(generalEventString, ParameterName, Parameter);
+        if (isFirebaseReady)
+            FirebaseAnalytics.LogEvent(generalEventString, ParameterName, Parameter);
     }
     #endregion
 
@@ -124,6 +124,6 @@ public static class LanletraAnalyticsManager
     /// Rounds to the nearest multiple of roundTo, e.g. 47 → 50. Mathf.Round sends halves to the
     /// even number, so 25 → 20 and 35 → 40. roundTo must be nonzero.
     /// </summary>
-    public static int RoundOff(int i, int roundTo = 10) { return ((int)Mathf.Round(i/(float)roundTo)) * roundTo; }
+    public static int RoundOff(int value, int roundTo = 10) { return ((int)Mathf.Round(value/(float)roundTo)) * roundTo; }
 
 }

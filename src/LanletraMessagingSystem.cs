@@ -97,9 +97,9 @@ public class LanletraMessagingSystem : MonoBehaviour
 		}
 	}
 
-	bool show(string panelName, string title, string Message, float time, Action<bool> onYesoOrNo)
+	bool show(string panelName, string title, string message, float time, Action<bool> callback)
 	{
-		Debug.Log("[" + panelName + "] " + title + ": " + Message);
+		Debug.Log("[" + panelName + "] " + title + ": " + message);
 		MessagePanel entry;
 		if (!panels.TryGetValue(panelName, out entry))
 		{
@@ -112,10 +112,10 @@ public class LanletraMessagingSystem : MonoBehaviour
 		}
 		if (entry.message != null)
 		{
-			entry.message.text = Message;
+			entry.message.text = message;
 		}
 		entry.timeLeft = time;
-		entry.callback = onYesoOrNo;
+		entry.callback = callback;
 		entry.panel.SetActive(true);
 		return true;
 	}

@@ -15,9 +15,9 @@ public class LookAtTwoDUI : MonoBehaviour {
 		Vector3 direction = toLookAt.transform.position - player.transform.position;
 		float angle = Mathf.Atan2 (-direction.x, direction.z) * Mathf.Rad2Deg;
 		
-		Quaternion temp = transform.rotation;
-		temp.eulerAngles = new Vector3 (0, 0, angle);
-		transform.rotation = temp;
+		Quaternion rotation = transform.rotation;
+		rotation.eulerAngles = new Vector3 (0, 0, angle);
+		transform.rotation = rotation;
 		
 	}
 }

@@ -29,15 +29,15 @@ public class Pulsator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// pulsingFrequency is a half-cycle duration in seconds: 0.5 means 0.5 s up and 0.5 s down.
+	/// halfCycleDuration is in seconds: 0.5 means 0.5 s up and 0.5 s down.
 	/// </summary>
-	public void pulseScale(float scale=3f,float pulsingFrequency=0.5f)
+	public void pulseScale(float scale=3f,float halfCycleDuration=0.5f)
 	{
 		if (myTween != null) {
 			// The old tween is killed first so two tweens don't fight over the scale.
 			myTween.Kill ();
 		}
-        myTween = transform.DOScale(scale, pulsingFrequency);
+        myTween = transform.DOScale(scale, halfCycleDuration);
         myTween.SetLoops(-1,LoopType.Yoyo);
         myTween.SetEase(Ease.InOutSine);
     }

@@ -20,7 +20,7 @@ public class ScrollViewTest : MonoBehaviour
     {
         // Scrollbar value is the target's offset as a fraction of content size; x 300 in 1200-wide
         // content with XMul 1 gives 0.25.
-        scrollRect.horizontalScrollbar.value = Target.transform.localPosition.x / (float)scrollRect.content.rect.width * XMul;
-        scrollRect.verticalScrollbar.value = Target.transform.localPosition.y / (float)scrollRect.content.rect.height * YMul;
+        scrollRect.horizontalScrollbar.value = Target.transform.localPosition.x / scrollRect.content.rect.width * XMul;
+        scrollRect.verticalScrollbar.value = Target.transform.localPosition.y / scrollRect.content.rect.height * YMul;
     }
 }

@@ -20,10 +20,9 @@ public class TextureUVOffset : MonoBehaviour {
 
 
 		renderer = GetComponent<Renderer>();
-		float time = Random.Range(minTime, maxTime);
 		// Truncation turns 4.0–10.0 into a whole interval of 4 to 10 seconds, fixed for the
 		// object's lifetime.
-		changeValueTime =(int) time;
+		changeValueTime =(int) Random.Range(minTime, maxTime);
 		InvokeRepeating("ChangeValueOffsetTime",changeValueTime,changeValueTime);
 
 	}

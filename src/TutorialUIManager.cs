@@ -32,10 +32,10 @@ public class TutorialUIManager : MonoBehaviour,IUIPanelInterface
     /// Typing takes 1.5 s and the panel hides after 3 s. A tip started within 3 s of another can be
     /// hidden by the earlier timer.
     /// </summary>
-    IEnumerator showTipsPanel(string textToWtite)
+    IEnumerator showTipsPanel(string textToWrite)
     {
         tipsPanel.SetActive(true);
-        tipsText.DOText(textToWtite, 1.5f);
+        tipsText.DOText(textToWrite, 1.5f);
         yield return new WaitForSeconds(3.0f);
         tipsPanel.SetActive(false);
         tipsText.text = string.Empty;
